@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CommonPoolData : PoolInstanceData
+{
+
+}
+public class CommonPoolInstance : PoolInstanceCtrl<CommonPoolData>
+{
+
+}

@@ -1,0 +1,20 @@
+public class GoldGameCfg {
+  public int ID;
+  public int Type;
+  public float Time;
+  public int AreaId;
+  public float xxx;
+  
+  /// <summary>
+  /// Read order follows the columns; this table is not in ConfigManager's load list, so it stays
+  /// empty unless loaded elsewhere.
+  /// </summary>
+  public void Deserialize(DynamicPacket packet)
+  {
+    ID = packet.PackReadInt32();
+    Type = packet.PackReadInt32();
+    Time = packet.PackReadFloat();
+    AreaId = packet.PackReadInt32();
+    xxx = packet.PackReadFloat();
+  }
+}
