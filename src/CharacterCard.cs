@@ -4,6 +4,7 @@ using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using SUIFW;
 
 public class CharacterCard : MonoBehaviour
 {

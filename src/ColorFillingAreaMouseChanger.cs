@@ -1,4 +1,3 @@
-using Cfg.Code;
 using SUIFW;
 using System;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Cfg.Code;
-using DataCfg;
 using SimpleJSON;
 using SUIFW;
 using UnityEngine;

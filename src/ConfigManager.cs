@@ -5,7 +5,8 @@ public class ConfigManager
 {
     /// <summary>
     /// Tables share one sequential stream, so this call order must match the file's table order
-    /// exactly. Adding, removing or reordering a call misreads every table after it.
+    /// (the table list in tools/ConfigPack) exactly. Adding, removing or reordering a call misreads
+    /// every table after it. The mini-game tables come last.
     /// </summary>
     public static void Deserialize(DynamicPacket dynamicPacket)
     {
@@ -37,6 +38,12 @@ public class ConfigManager
         MovieClipCfgMgr.Instance.Deserialize(dynamicPacket);
         SelectItemClipCfgMgr.Instance.Deserialize(dynamicPacket);
         CharacterCardCfgMgr.Instance.Deserialize(dynamicPacket);
+        MiniGameCfgMgr.Instance.Deserialize(dynamicPacket);
+        MusicGameCfgMgr.Instance.Deserialize(dynamicPacket);
+        MusicGame_EasyCfgMgr.Instance.Deserialize(dynamicPacket);
+        MusicGameCheckDatasCfgMgr.Instance.Deserialize(dynamicPacket);
+        GoldGameCfgMgr.Instance.Deserialize(dynamicPacket);
+        ColorFillingGameCfgMgr.Instance.Deserialize(dynamicPacket);
     }
 
     /// <summary>

@@ -1,7 +1,4 @@
-using Cfg.Code;
-using DataCfg;
 using DG.Tweening;
-using Objct;
 using UnityEngine;
 
 public class FootballGameFinishState : FootBallStatesBase

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using GameNameSpace;
 using Random = UnityEngine.Random;
 
 public class FootballObstacle : MonoBehaviour

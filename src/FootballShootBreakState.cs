@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Entered only from power choice when power is TooHigh and the area is Success or Goalkeeper;
+/// Entered only from power choice when power is TooHigh and the area is Wall or Goalkeeper;
 /// every branch ends in RecordResult.
 /// </summary>
 public class FootballShootBreakState : FootBallStatesBase
@@ -18,7 +18,7 @@ public class FootballShootBreakState : FootBallStatesBase
         switch (shootArea)
         {
             //普通射击成功区
-            case FootballGameMgr.ShootAreaResult.Success:
+            case FootballGameMgr.ShootAreaResult.Wall:
                 BreakWall();
                 break;
             //门将负责区
@@ -56,7 +56,7 @@ public class FootballShootBreakState : FootBallStatesBase
         sequence.AppendCallback(() =>
         {
             //音效播放
-            if (footballGameMgr.Obstacle.TypeOfObstacle == FootballObstacle.ObstacleType.IceCream)
+            if (footballGameMgr.Obstacle.TypeOfObstacle == FootballObstacle.ObstacleType.Cream)
             {
                 footballGameMgr.AudioPlayer.PlaySFX(FootballGameAudioPlayer.SFXType.IceCreamBreak);
             }

@@ -16,7 +16,7 @@ public class FootballShootFailState : FootBallStatesBase
         footballGameMgr.ShootTarget.gameObject.SetActive(false);
 
         // Checks run in a fixed order: Miss first, then Goalkeeper, then a save rolled in the
-        // final check, then Success, then power.
+        // final check, then Wall, then power.
         if (footballGameMgr.shootAreaResult == FootballGameMgr.ShootAreaResult.Miss)
         {
             ShootEmpty();
@@ -31,9 +31,9 @@ public class FootballShootFailState : FootBallStatesBase
         }
         else
         {
-            // A Success area that reaches here was stopped by the obstacle rather than the keeper,
+            // A Wall area that reaches here was stopped by the obstacle rather than the keeper,
             // so the ball bounces off it.
-            if (footballGameMgr.shootAreaResult == FootballGameMgr.ShootAreaResult.Success)
+            if (footballGameMgr.shootAreaResult == FootballGameMgr.ShootAreaResult.Wall)
             {
                 ShootAndBlocked();
                 return;
@@ -44,7 +44,7 @@ public class FootballShootFailState : FootBallStatesBase
                 ShootMissStrengthTooHigh();
                 return;
             }
-            if (footballGameMgr.strengthJudgeResult == FootBallStrengthBar.StrengthJudgeResult.TooLow)
+            if (footballGameMgr.strengthJudgeResult == FootBallStrengthBar.StrengthJudgeResult.Low)
             {
                 ShootMissStrengthTooLow();
                 return;

@@ -1,5 +1,3 @@
-using Module.Cloud;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

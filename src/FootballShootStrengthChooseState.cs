@@ -28,11 +28,11 @@ public class FootballShootStrengthChooseState : FootBallStatesBase
             // 检查射门力度
             var strengthResult = footballGameMgr.StrengthBar.CheckStrengthResult();
             footballGameMgr.strengthJudgeResult = strengthResult;
-            // Too much power breaks through the obstacle or keeper only in the Success or
+            // Too much power breaks through the obstacle or keeper only in the Wall or
             // Goalkeeper areas; other areas go to the final check.
             if (strengthResult == FootBallStrengthBar.StrengthJudgeResult.TooHigh)
             {
-                if (footballGameMgr.shootAreaResult == FootballGameMgr.ShootAreaResult.Success ||
+                if (footballGameMgr.shootAreaResult == FootballGameMgr.ShootAreaResult.Wall ||
                     footballGameMgr.shootAreaResult == FootballGameMgr.ShootAreaResult.Goalkeeper)
                 {
                     footballGameMgr.ChangeState(FootballGameMgr.EFootBallGameState.ShootBreak);

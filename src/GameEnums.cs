@@ -5,6 +5,7 @@ public enum Platform
     Editor = 0,
     Steam = 1,
     Epic = 2,
+    MilaTor = 3,
 }
 
 public enum RacePostion
@@ -89,12 +90,6 @@ public enum UIConstEnum
 {
     Invalid = -1,
     InningsResultPanel = 0,
-}
-
-public enum UIState
-{
-    Normal = 0,
-    Highlight = 1,
 }
 
 /// <summary>

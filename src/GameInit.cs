@@ -1,4 +1,3 @@
-using Excel2Unity;
 using Steamworks;
 using System;
 using System.Collections;

@@ -474,7 +474,7 @@ public class GameWin : BaseUIForms
         {
             foreach (var t in info.GetItemIds)
             {
-                var itemCfg = DataManager.Instance.GetItemById(t);
+                DataManager.Instance.GetItemById(t);
                 StartCoroutine(StartSmoothShowGetItem(t, info.GetItemDelayTime));
             }
         }

@@ -350,12 +350,14 @@ public class GlobalManager : MonoSingleton<GlobalManager>
     {
         lock (lockObj)
         {
+            milaTorteam.SendServerMsg(nMsgID, method, data, strApi);
         }
     }
 
     public void SendServerMsgAct(int nMsgID, HTTPMethods method, string data, string strApi,
         UnityAction<GameServerRet> _act = null)
     {
+        milaTorteam.SendServerMsg(nMsgID, method, data, strApi, _act);
     }
 
     /// <summary>

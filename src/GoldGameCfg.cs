@@ -6,8 +6,7 @@ public class GoldGameCfg {
   public float xxx;
   
   /// <summary>
-  /// Read order follows the columns; this table is not in ConfigManager's load list, so it stays
-  /// empty unless loaded elsewhere.
+  /// Read order follows the columns.
   /// </summary>
   public void Deserialize(DynamicPacket packet)
   {

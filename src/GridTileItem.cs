@@ -1,7 +1,4 @@
-using Cfg.Code;
-using DataCfg;
 using DG.Tweening;
-using Objct;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

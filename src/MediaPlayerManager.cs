@@ -289,6 +289,7 @@ public class MediaPlayerManager : MonoBehaviour
         // Writes the field, not the property, so the last-second flag is not reset here.
         totalVideoDuration = (float)MainMediaPlayer.Info.GetDuration();
         ui.gameObject.SetActive(true);
+        MessageCenter.SendMessage("DisplayUIShow", ui);
         ui.color = Color.white;
         if (showType.Equals(MediaPlayerShowType.Fixed))
         {
@@ -547,6 +548,7 @@ public class MediaPlayerManager : MonoBehaviour
     //退出动画
     private void PlayOutUGUIAnimator(TransitionType type, DisplayUGUI outUGUI)
     {
+        MessageCenter.SendMessage("DisplayUIHide", outUGUI);
         switch (type)
         {
             case TransitionType.None:

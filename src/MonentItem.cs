@@ -1,4 +1,3 @@
-using RecyclingListViewItemPro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

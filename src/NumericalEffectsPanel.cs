@@ -9,6 +9,12 @@ using UnityEngine.UI;
 /// </summary>
 public class NumericalEffectsPanel : MonoBehaviour
 {
+    public enum Type
+    {
+        Love = 1,
+        Doubt = 2,
+    }
+
     public GameObject loveAddObj;
     public GameObject loveReduceObj;
     public GameObject doubtAddObj;

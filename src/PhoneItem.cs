@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Excel2Unity;
 using SUIFW;
 using TMPro;
 using UnityEngine;

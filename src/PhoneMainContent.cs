@@ -1,7 +1,4 @@
-using AssetPack;
-using Dialogue;
 using DG.Tweening;
-using Excel2CSharp;
 using SUIFW;
 using System;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using Excel2Unity;
 
 /// <summary>
 /// Moments feed for one character, laid out as two staggered columns.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Excel2Unity;
 using TMPro;
 using UnityEngine;
 using System.Linq;

@@ -287,7 +287,7 @@ public class PhotoAlbumDetailPanel : BaseUIForms
         // bar where it was.
         if (distExtents > 0.5f)
         {
-            if (MethodTools.CompareNameWithPointerOverUI("VideoMask", out result))
+            if (MethodTools.CompareNameWithPointerOverUI("VideoMask", out result, UICompareType.Name))
             {
                 ShowBottomPanel();
             }
@@ -296,7 +296,7 @@ public class PhotoAlbumDetailPanel : BaseUIForms
                 HideBottomPanel();
             }
         }
-        if (Input.GetMouseButtonDown(0) && MethodTools.CompareNameWithPointerOverUI("ProgressSlider", out result))
+        if (Input.GetMouseButtonDown(0) && MethodTools.CompareNameWithPointerOverUI("ProgressSlider", out result, UICompareType.Name))
         {
             // Dragging starts only on a press over the object named "ProgressSlider"; the name
             // must match the scene object.

@@ -125,7 +125,7 @@ public class RacingGamePanel : SUIFW.BaseUIForms
     private void OnMiniGameInit(params object[] kv)
     {
         countDown.transform.parent.gameObject.SetActive(true);
-        countDown.Init();
+        countDown.Init(0, null);
         InitBarrierInfo();
         InitNitrogenInfo();
         InitDecorationsInfo();

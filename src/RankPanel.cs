@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using FrameWork;
 using SUIFW;
 using TMPro;
 using UnityEngine;

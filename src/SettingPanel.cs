@@ -1,4 +1,3 @@
-using FrameWork;
 using SUIFW;
 using System.Collections.Generic;
 using UnityEngine;

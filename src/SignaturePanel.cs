@@ -1,6 +1,5 @@
 using SUIFW;
 using UnityEngine;
-using Excel2Unity;
 using TMPro;
 
 /// <summary>

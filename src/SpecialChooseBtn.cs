@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using SUIFW;
 using TMPro;
-using Excel2Unity;
 
 /// <summary>
 /// Choice button that starts a special video when held; only clips 101706 and 101707 respond.

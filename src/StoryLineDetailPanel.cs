@@ -2,8 +2,6 @@ using SUIFW;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using MyEvent;
-using MyEnum;
 using DG.Tweening;
 
 //玩剧情跳转显示的人物详细面板

@@ -1,9 +1,8 @@
-using MyEnum;
 using System.Collections.Generic;
 using UnityEngine;
-using Excel2Unity;
 using DG.Tweening;
 using UnityEngine.UI;
+using SUIFW;
 using TMPro;
 
 /// <summary>

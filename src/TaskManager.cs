@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Excel2Unity;
 using RenderHeads.Media.AVProVideo;
 using SUIFW;
 using UnityEngine;

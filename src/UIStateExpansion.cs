@@ -10,6 +10,8 @@ public enum UIState
 {
     Normal,
     Highlight = 1,
+    Pressed = 2,
+    Locked = 3,
     Selected = 10,
 }
 

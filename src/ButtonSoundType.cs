@@ -1,0 +1,6 @@
+public enum ButtonSoundType
+{
+    Click,
+    Return,
+    Confirm,
+}
