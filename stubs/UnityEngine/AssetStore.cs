@@ -89,7 +89,7 @@ namespace UnityEngine
             var root = new GameObject(name, true, true);
             Loaded.Add(root);
             var type = FindType(view?.@class ?? name);
-            var main = type != null && typeof(Component).IsAssignableFrom(type) ? root.AddComponent(type) : null;
+            var main = type != null && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) ? root.AddComponent(type) : null;
             foreach (var kv in view?.values ?? new Dictionary<string, JToken>())
             {
                 var f = main == null ? null : Cloner.SerializedFields(main.GetType()).FirstOrDefault(x => x.Name == kv.Key);
@@ -128,7 +128,7 @@ namespace UnityEngine
         {
             var owner = clone.GetComponent(type);
             var mi = owner?.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
-            var btn = (path == "" ? clone.transform : clone.transform.Find(path))?.GetComponent(button);
+            var btn = (path == "" ? clone.transform : clone.transform.Find(path))?.gameObject.GetComponent(button);
             if (mi == null || btn == null) { Debug.LogWarning($"Views.json: cannot wire {path} to {method}"); return; }
             object evt = button.GetProperty("onClick")?.GetValue(btn) ?? button.GetField("onClick")?.GetValue(btn);
             var add = evt.GetType().GetMethod("AddListener");

@@ -2,7 +2,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -36,33 +39,43 @@ namespace UnityEngine
             Send(should ? "OnEnable" : "OnDisable");
         }
 
-        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), Func<Behaviour, object>> s_Methods = new Dictionary<(Type, string), Func<Behaviour, object>>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static MethodInfo FindMethod(Type type, string message)
+        // The most derived parameterless method of that name, any access, compiled once per type.
+        static Func<Behaviour, object> FindMethod(Type type, string message)
         {
-            if (s_Methods.TryGetValue((type, message), out var m)) return m;
+            if (s_Methods.TryGetValue((type, message), out var f)) return f;
+            MethodInfo m = null;
             for (Type t = type; t != null && t != typeof(Behaviour) && m == null; t = t.BaseType)
-                foreach (var mi in t.GetMethods(All))
-                    if (mi.Name == message && mi.GetParameters().Length == 0) { m = mi; break; }
-            return s_Methods[(type, message)] = m;
+                m = t.GetMethods(All).FirstOrDefault(mi => mi.Name == message && mi.GetParameters().Length == 0 && !mi.IsGenericMethodDefinition);
+            if (m != null)
+            {
+                var p = Expression.Parameter(typeof(Behaviour));
+                Expression call = Expression.Call(Expression.Convert(p, m.DeclaringType), m);
+                call = m.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : (Expression)Expression.Convert(call, typeof(object));
+                f = Expression.Lambda<Func<Behaviour, object>>(call, p).Compile();
+            }
+            return s_Methods[(type, message)] = f;
         }
 
         internal bool HasMessage(string message) => FindMethod(GetType(), message) != null;
 
-        internal object Send(string message)
+        internal void Send(string message)
         {
-            var m = FindMethod(GetType(), message);
-            if (m == null) return null;
-            FrameSyncContext.Ensure();
+            var f = FindMethod(GetType(), message);
+            if (f == null) return;
+            if (SynchronizationContext.Current == FrameSyncContext.Instance) Call(f);
+            else FrameSyncContext.Within(() => Call(f));
+        }
+
+        void Call(Func<Behaviour, object> f)
+        {
             try
             {
-                object r = m.Invoke(this, null);
-                if (r is IEnumerator e && this is MonoBehaviour mb) mb.StartCoroutine(e);
-                return r;
+                if (f(this) is IEnumerator e && this is MonoBehaviour mb) mb.StartCoroutine(e);
             }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
-            return null;
+            catch (Exception ex) { Debug.LogException(ex); }
         }
     }
 }

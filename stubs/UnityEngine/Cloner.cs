@@ -95,13 +95,13 @@ namespace UnityEngine
             bool active = root.m_ActiveSelf;
             root.m_ActiveSelf = false;
             root.m_IsAsset = false;
+            if (parent == null || worldPositionStays)
+            {
+                root.transform.position = position ?? src.transform.position;
+                root.transform.rotation = rotation ?? src.transform.rotation;
+            }
             if (parent != null) root.transform.SetParent(parent, worldPositionStays);
             else EngineHost.s_Roots.Add(root.transform);
-            if (position.HasValue)
-            {
-                root.transform.position = position.Value;
-                root.transform.rotation = rotation.Value;
-            }
             if (root.m_OnInstantiate != null) foreach (var hook in root.m_OnInstantiate) hook(root);
             root.m_ActiveSelf = active;
             if (root.activeInHierarchy) EngineHost.HierarchyChanged(root);

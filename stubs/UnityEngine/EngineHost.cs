@@ -25,9 +25,10 @@ namespace UnityEngine
         internal static GameObject[] RootObjects() => s_Roots.Select(t => t.gameObject).ToArray();
         internal static IEnumerable<GameObject> AllObjects(bool includeInactive) => RootObjects().SelectMany(g => g.Walk(includeInactive));
 
-        public static void Tick()
+        public static void Tick() => FrameSyncContext.Within(Frame);
+
+        static void Frame()
         {
-            FrameSyncContext.Ensure();
             Time.Advance(FrameTime);
             for (int pass = 0; pass < 10; pass++)
             {

@@ -10,9 +10,14 @@ namespace UnityEngine
         internal static readonly FrameSyncContext Instance = new FrameSyncContext();
         readonly Queue<(SendOrPostCallback, object)> m_Queue = new Queue<(SendOrPostCallback, object)>();
 
-        internal static void Ensure()
+        // Runs engine work with this context current, so awaits inside it resume in the frame loop.
+        internal static void Within(Action action)
         {
-            if (Current != Instance) SetSynchronizationContext(Instance);
+            var old = Current;
+            if (old == Instance) { action(); return; }
+            SetSynchronizationContext(Instance);
+            try { action(); }
+            finally { SetSynchronizationContext(old); }
         }
 
         public override void Post(SendOrPostCallback d, object state)

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true, m_IsAsset, m_Dying;
         internal List<Action<GameObject>> m_OnInstantiate;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { }
 
         internal GameObject(string name, bool asset, bool rect)

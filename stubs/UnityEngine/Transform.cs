@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == m_Parent || m_Destroyed) return;
+            if (ReferenceEquals(p, m_Parent) || m_Destroyed) return;
             for (var a = p; a != null; a = a.m_Parent) if (a == this) return;
             var go = gameObject;
             bool before = go.activeInHierarchy;

@@ -36,9 +36,10 @@ namespace UnityEngine
             if (ready && Time.frameCount > m_Frame) Advance();
         }
 
-        internal void Advance()
+        internal void Advance() => FrameSyncContext.Within(Run);
+
+        void Run()
         {
-            FrameSyncContext.Ensure();
             m_Wait = null;
             while (m_Stack.Count > 0)
             {
