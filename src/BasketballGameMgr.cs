@@ -237,7 +237,7 @@ public class BasketballGameMgr : MonoBehaviour
     private void Update()
     {
         MediaPlayerManager.Instance.MiniGamePlayCheck();
-        if(_currentState!= null)
+        if(_currentState!= null && !MonoSingleton<GlobalManager>.Instance.miniGameManager.isPauseGameGlobal)
             _currentState.Tick();
     }
 

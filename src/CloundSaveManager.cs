@@ -6,11 +6,16 @@ public class CloundSaveManager : ManagerBase
 {
     public void Init()
     {
-
+        LoadFromSteamCloud(Path.GetFileName(GameConst.EasySavePath));
     }
 
     public void SaveToSteamCloud(string filePath)
     {
+        if (SteamManager.Initialized && File.Exists(filePath))
+        {
+            byte[] data = File.ReadAllBytes(filePath);
+            SteamRemoteStorage.FileWrite(Path.GetFileName(GameConst.EasySavePath), data, data.Length);
+        }
     }
 
     /// <summary>

@@ -48,6 +48,8 @@ public class ControlSettingPanel : MonoBehaviour
 
     private bool isAwaitingKeyInput = false;
 
+    private readonly Dictionary<KeyBindingControl, KeyCode> startKeys = new Dictionary<KeyBindingControl, KeyCode>();
+
     void Awake()
     {
         resetAllBtn.onClick.AddListener(ResetAllBindings);
@@ -66,15 +68,33 @@ public class ControlSettingPanel : MonoBehaviour
     }
 
     /// <summary>
+    /// A row that has registered keeps its starting key for "reset all" and shows its saved key.
+    /// </summary>
+    public void OnBindingRegistered(KeyBindingControl control, InputMode mode)
+    {
+        startKeys[control] = control.currentKey;
+        control.SetKeyBinding(control.currentKey);
+        if (ES3.KeyExists("KeyBindings" + mode))
+        {
+            ReadInputsBounding(ES3.Load<List<KeyBinding>>("KeyBindings" + mode), Controls(mode));
+        }
+    }
+
+    Dictionary<EGameAction, KeyBindingControl> Controls(InputMode mode)
+    {
+        return mode == InputMode.Gamepad ? gamepadBindingControls : keyboardAndMouseBindingControls;
+    }
+
+    /// <summary>
     /// 读取玩家绑定
     /// </summary>
-    public void ReadInputsBounding(List<KeyBinding> curbindings)
+    public void ReadInputsBounding(List<KeyBinding> curbindings, Dictionary<EGameAction, KeyBindingControl> controls)
     {
         foreach (var binding in curbindings)
         {
-            if (keyboardAndMouseBindingControls.ContainsKey(binding.GameAction))
+            if (controls.ContainsKey(binding.GameAction))
             {
-                keyboardAndMouseBindingControls[binding.GameAction].SetKeyBinding(binding.Key);
+                controls[binding.GameAction].SetKeyBinding(binding.Key);
             }
         }
     }
@@ -146,6 +166,11 @@ public class ControlSettingPanel : MonoBehaviour
     /// </summary>
     void ResetAllBindings()
     {
+        foreach (var kv in startKeys)
+        {
+            kv.Key.SetKeyBinding(kv.Value);
+        }
+        SaveKeyBindings();
         Debug.Log("恢复默认");
     }
 
@@ -154,8 +179,18 @@ public class ControlSettingPanel : MonoBehaviour
     /// </summary>
     void SaveKeyBindings()
     {
-        
-        
+        foreach (InputMode mode in Enum.GetValues(typeof(InputMode)))
+        {
+            var list = new List<KeyBinding>();
+            foreach (var control in Controls(mode).Values)
+            {
+                list.Add(new KeyBinding { GameAction = control.gameAction, Key = control.currentKey });
+            }
+            if (list.Count > 0)
+            {
+                ES3.Save("KeyBindings" + mode, list);
+            }
+        }
         Debug.Log("绑定成功");
     }
 

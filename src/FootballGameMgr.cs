@@ -379,7 +379,8 @@ public class FootballGameMgr : MonoBehaviour
 
     private void Update()
     {
-        _currentState?.Tick();
+        if (!GlobalManager.Instance.miniGameManager.isPauseGameGlobal)
+            _currentState?.Tick();
     }
 
     private void FixedUpdate()

@@ -43,8 +43,6 @@ public class FootballShootFinalCheck : FootBallStatesBase
                 }
             }
             footballGameMgr.ChangeState(FootballGameMgr.EFootBallGameState.ShootSuccess);
-            // OnGameEnd is sent only on the success path.
-            MessageCenter.SendMessage("OnGameEnd");
         }
     }
 

@@ -35,7 +35,8 @@ public class KeyBindingControl : SerializedMonoBehaviour
 
     /// <summary>
     /// Registration happens in Start, so the panel's dictionaries are empty during Awake;
-    /// Dictionary.Add throws if two rows share an action in the same mode.
+    /// Dictionary.Add throws if two rows share an action in the same mode. The panel then applies
+    /// the saved key.
     /// </summary>
     private void Start()
     {
@@ -48,6 +49,7 @@ public class KeyBindingControl : SerializedMonoBehaviour
                 controlSettingPanel.gamepadBindingControls.Add(gameAction,this);
                 break;
         }
+        controlSettingPanel.OnBindingRegistered(this, inputMode);
     }
 
     /// <summary>

@@ -118,8 +118,6 @@ public class PopUpPanel : SUIFW.BaseUIForms
     {
         onConfirmAction?.Invoke();
         CloseUIForm();
-        // After confirming, the story resumes through EnterGame with the chosen storyline ID.
-        OnEnterButtonClick();
     }
 
     public void OnCancelClicked()

@@ -135,10 +135,10 @@ public class RankPanel : BaseUIForms
             DataManager.Instance.GetRankByPopularity();
 
         int i = 0;
-        // Indexes rankBtns in order, so the rank dictionary must hold no more entries than
-        // rankBtns has buttons or this throws.
+        // The top buttons show the first entries of the ranking; the rest have no button.
         foreach (RankInfo _sceneInfo in result.Values)
         {
+            if (i >= rankBtns.Count) break;
             rankBtns[i].Init(_sceneInfo.Id, _sceneInfo.IsUnlock,_sceneInfo.Rank,_sceneInfo.AllPopularityValue);
             i++;
         }

@@ -145,6 +145,9 @@ public class TaskManager : ManagerBase
 
     void ChackTask()
     {
+        if (_taskCfg == null || isShowTaskPanel) return;
+        isShowTaskPanel = true;
+        UIManager.Instance.ShowUIForms("TaskPanel", _taskCfg);
     }
     /// <summary>
     /// The signature panel is shown once playback passes the configured time and closed again when

@@ -890,7 +890,7 @@ public class VideoManager : ManagerBase
         //小游戏入口
         else if (movieClipCfg.MiniGameId != 0)
         {
-            EnterMiniGame(movieClipCfg.MiniGameId);
+            EnterMiniGame(movieClipCfg.MiniGameId, movieClipCfg.MiniGameParm);
         }
         //强制连接
         else if (IsStrongConnection(movieClipCfg))

@@ -22,10 +22,10 @@ namespace GameServer
     /// </summary>
     public sealed class GameServerStandIn
     {
-        public readonly Dictionary<int, int> Votes = new Dictionary<int, int>();
+        public readonly Dictionary<int, int> Votes = new Dictionary<int, int> { [1] = 120, [2] = 95, [3] = 62, [4] = 60, [5] = 40, [6] = 25 };
         public readonly Dictionary<int, int> Contribution = new Dictionary<int, int>();
-        public readonly Dictionary<int, int> GiftPrices = new Dictionary<int, int>();
-        public int Tickets;
+        public readonly Dictionary<int, int> GiftPrices = new Dictionary<int, int> { [1] = 1, [2] = 5, [3] = 20 };
+        public int Tickets = 10;
         public string Url { get; private set; }
 
         readonly HttpListener listener = new HttpListener();

@@ -43,6 +43,20 @@ namespace Steamworks
             }
         }
 
+        public static bool FileWrite(string name, byte[] data, int size)
+        {
+            if (!SteamAPI.initialized)
+            {
+                return false;
+            }
+            Directory.CreateDirectory(Folder);
+            using (var f = File.Create(PathOf(name)))
+            {
+                f.Write(data, 0, size);
+            }
+            return true;
+        }
+
         public static int GetFileCount()
         {
             return Files().Length;

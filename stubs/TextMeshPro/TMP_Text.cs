@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Text : Graphic
+    public abstract class TMP_Text : Graphic
     {
         public string text { get; set; } = "";
         public TMP_FontAsset font { get; set; }

@@ -4,10 +4,17 @@
 // one optional entry per prefab file name:
 // { "Name": { "class": "OtherClass",              root component class instead of Name
 //             "counts": { "field": 2 },            element count of an array/list field
-//             "values": { "field": <json> },       inspector values of the root component (a string for a
+//             "values": { "field": <json> },       inspector values (or settable properties, e.g. sizeDelta) of the root component
+//                                                  (or of a ScriptableObject asset of that name) (a string for a
 //                                                  Unity-object field loads that asset key, e.g. another prefab)
-//             "children": { "a/b": "Type" },       extra child object (path under the root) with a component
+//             "children": { "a/b": "Type" },       extra child object (path under the root) with a component, or
+//                                                  { "a/b": { "Type": { "field": <json> } } } components with values
+//                                                  (a field's object "b" next to "a" moves under "a"); a child
+//                                                  component takes "counts" from the entry named after its class
+//                                                  "@a/b" as a Unity-object value: the object at a/b in this prefab
+//             "inactive": [ "a/b" ],               children saved inactive
 //             "onClick": { "a/b": "Method" } } }   that child's UnityEngine.UI.Button calls the root component's public method
+// A texture's entry { "opaque": [u0, v0, u1, v1] } makes that UV rectangle of its blank placeholder opaque white (mask art).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,8 +33,10 @@ namespace UnityEngine
             public string @class;
             public Dictionary<string, int> counts;
             public Dictionary<string, JToken> values;
-            public Dictionary<string, string> children;
+            public Dictionary<string, JToken> children;
             public Dictionary<string, string> onClick;
+            public List<string> inactive;
+            public float[] opaque;
         }
 
         const int MaxDepth = 3;
@@ -57,16 +66,25 @@ namespace UnityEngine
 
         static Object Placeholder(Type type, string name)
         {
-            if (type.IsAbstract)
-                type = type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name).FirstOrDefault();
+            type = Concrete(type);
             if (type == null) return null;
             var o = (Object)Cloner.NewData(type, 0);
             o.name = name;
             Loaded.Add(o);
+            if (o is Texture tex && Views().TryGetValue(name, out var v) && v.opaque != null)
+                for (int i = 0; i < tex.pixels.Length; i++)
+                {
+                    float u = (i % tex.width + 0.5f) / tex.width, w = (i / tex.width + 0.5f) / tex.height;
+                    if (u >= v.opaque[0] && u < v.opaque[2] && w >= v.opaque[1] && w < v.opaque[3]) tex.pixels[i] = Color.white;
+                }
+            if (o is ScriptableObject && Views().TryGetValue(name, out var sv)) SetValues(o, name, sv.values, null);
             return o;
         }
 
         static readonly Assembly s_Engine = typeof(Object).Assembly;
+
+        // An abstract type's first concrete subclass by name (e.g. TMP_Text's TextMeshProUGUI).
+        static Type Concrete(Type type) => !type.IsAbstract ? type : type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name).FirstOrDefault();
 
         internal static Type FindType(string name)
         {
@@ -77,34 +95,38 @@ namespace UnityEngine
             return s_Types[name] = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
         }
 
+        static Dictionary<string, View> Views()
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, "Views.json");
+            return s_Views ??= File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, View>>(File.ReadAllText(file)) : new Dictionary<string, View>();
+        }
+
         static GameObject Prefab(string key)
         {
-            if (s_Views == null)
-            {
-                string file = Path.Combine(Application.streamingAssetsPath, "Views.json");
-                s_Views = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, View>>(File.ReadAllText(file)) : new Dictionary<string, View>();
-            }
             string name = Path.GetFileNameWithoutExtension(key);
-            s_Views.TryGetValue(name, out var view);
+            Views().TryGetValue(name, out var view);
             var root = new GameObject(name, true, true);
             Loaded.Add(root);
             var type = FindType(view?.@class ?? name);
             var main = type != null && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) ? root.AddComponent(type) : null;
-            foreach (var kv in view?.values ?? new Dictionary<string, JToken>())
-            {
-                var f = main == null ? null : Cloner.SerializedFields(main.GetType()).FirstOrDefault(x => x.Name == kv.Key);
-                if (f == null) Debug.LogWarning($"Views.json: {name} has no field {kv.Key}");
-                else f.SetValue(main, Convert(kv.Value, f.FieldType));
-            }
+            SetValues(main, name, view?.values, root);
             if (main != null) Fill(main, 0, view?.counts);
             if (view == null) return root;
-            foreach (var kv in view.children ?? new Dictionary<string, string>())
+            foreach (var kv in view.children ?? new Dictionary<string, JToken>())
             {
                 var child = Child(root, kv.Key);
-                var ct = FindType(kv.Value);
-                if (ct == null) Debug.LogWarning($"Views.json: no type {kv.Value}");
-                else if (child.GetComponent(ct) == null) Fill(child.AddComponent(ct), 1, null);
+                foreach (var p in kv.Value as JObject ?? new JObject { [(string)kv.Value] = null })
+                {
+                    var ct = FindType(p.Key);
+                    if (ct == null) { Debug.LogWarning($"Views.json: no type {p.Key}"); continue; }
+                    var c = child.GetComponent(ct);
+                    bool fresh = c == null;
+                    if (fresh) c = child.AddComponent(ct);
+                    SetValues(c, kv.Key, (p.Value as JObject)?.ToObject<Dictionary<string, JToken>>(), root);
+                    if (fresh) Fill(c, 1, s_Views.TryGetValue(ct.Name, out var cv) ? cv.counts : null);
+                }
             }
+            foreach (var path in view.inactive ?? new List<string>()) Child(root, path).SetActive(false);
             var button = FindType("UnityEngine.UI.Button");
             foreach (var kv in view.onClick ?? new Dictionary<string, string>())
             {
@@ -116,11 +138,26 @@ namespace UnityEngine
             return root;
         }
 
-        static object Convert(JToken value, Type t)
+        static void SetValues(Object main, string name, Dictionary<string, JToken> values, GameObject root)
         {
-            if (typeof(Object).IsAssignableFrom(t)) return Load(value.ToString(), t);
+            foreach (var kv in values ?? new Dictionary<string, JToken>())
+            {
+                var f = main == null ? null : Cloner.SerializedFields(main.GetType()).FirstOrDefault(x => x.Name == kv.Key);
+                var p = f == null ? main?.GetType().GetProperty(kv.Key) : null;
+                if (p != null && p.CanWrite) p.SetValue(main, Convert(kv.Value, p.PropertyType, root));
+                else if (f == null) Debug.LogWarning($"Views.json: {name} has no field {kv.Key}");
+                else f.SetValue(main, Convert(kv.Value, f.FieldType, root));
+            }
+        }
+
+        static object Convert(JToken value, Type t, GameObject root)
+        {
+            string s = value.ToString();
+            var at = s.StartsWith("@") ? root.transform.Find(s.Substring(1))?.gameObject : null;
+            if (at != null) return t == typeof(GameObject) ? at : at.GetComponent(t);
+            if (typeof(Object).IsAssignableFrom(t)) return Load(s, t);
             Type e = Cloner.ListElement(t);
-            if (e != null && typeof(Object).IsAssignableFrom(e) && value is JArray a) return Cloner.NewList(t, a.Select(x => Convert(x, e)).ToArray());
+            if (e != null && typeof(Object).IsAssignableFrom(e) && value is JArray a) return Cloner.NewList(t, a.Select(x => Convert(x, e, root)).ToArray());
             return value.ToObject(t);
         }
 
@@ -140,7 +177,12 @@ namespace UnityEngine
             var t = root.transform;
             if (path != "")
                 foreach (var part in path.Split('/'))
-                    t = t.Find(part) ?? NewChild(t.gameObject, part).transform;
+                {
+                    var next = t.Find(part) ?? t.parent?.Find(part);
+                    if (next == null) next = NewChild(t.gameObject, part).transform;
+                    else next.SetParent(t, false);
+                    t = next;
+                }
             return t.gameObject;
         }
 
@@ -170,14 +212,24 @@ namespace UnityEngine
                 else if (elem != null && counts != null && counts.TryGetValue(f.Name, out var m) && (cur == null || ((IList)cur).Count == 0))
                     f.SetValue(comp, Cloner.NewList(ft, Enumerable.Range(0, m).Select(i => elem == typeof(string) ? "" : elem.IsValueType ? Activator.CreateInstance(elem) : Cloner.NewData(elem, 1)).ToArray()));
                 else if (typeof(Object).IsAssignableFrom(ft) && !Object.Alive((Object)cur))
-                    f.SetValue(comp, Make(comp.gameObject, f.Name, ft, depth));
+                    f.SetValue(comp, Ancestor(comp.transform, ft) ?? Make(comp.gameObject, f.Name, ft, depth));
             }
+        }
+
+        // A game-class field whose class an ancestor (or the object itself) carries refers to it, as a prefab's back-references do.
+        static Object Ancestor(Transform t, Type ft)
+        {
+            if (Cloner.IsEngine(ft) || !typeof(Component).IsAssignableFrom(ft)) return null;
+            for (; t != null; t = t.parent)
+                if (t.gameObject.GetComponent(ft) is Component c) return c;
+            return null;
         }
 
         static Object Make(GameObject parent, string name, Type t, int depth)
         {
             if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) return Placeholder(t, name);
-            if (t.IsAbstract || t.IsInterface) return null;
+            if (Cloner.IsEngine(t)) t = Concrete(t);
+            if (t == null || t.IsAbstract || t.IsInterface) return null;
             var child = NewChild(parent, name);
             if (t == typeof(GameObject)) return child;
             if (typeof(Transform).IsAssignableFrom(t)) return child.transform;

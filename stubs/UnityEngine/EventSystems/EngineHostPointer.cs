@@ -12,9 +12,13 @@ namespace UnityEngine
     {
         private static GameObject hovered;
 
+        // "path#n" picks the n-th active object whose path ends with path (same-named siblings).
         public static GameObject FindPath(string path)
         {
             path = path.Trim().TrimStart('/');
+            int k = path.LastIndexOf('#'), skip = 0;
+            if (k > 0 && int.TryParse(path.Substring(k + 1), out skip)) path = path.Substring(0, k);
+            if (skip > 1) return FindAll(path, skip);
             int cut = path.IndexOf('/');
             string first = cut < 0 ? path : path.Substring(0, cut);
             foreach (GameObject root in RootObjects())
@@ -28,6 +32,19 @@ namespace UnityEngine
                 if (g != null) return g;
             }
             return null;
+        }
+
+        private static GameObject FindAll(string path, int n)
+        {
+            List<GameObject> found = new List<GameObject>();
+            foreach (GameObject root in RootObjects())
+                foreach (GameObject g in root.Walk(false))
+                {
+                    string p = g.name;
+                    for (Transform t = g.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+                    if (p == path || p.EndsWith("/" + path)) found.Add(g);
+                }
+            return found.Count >= n ? found[n - 1] : null;
         }
 
         private static GameObject FindEnding(Transform t, string parent, string path)
@@ -55,6 +72,24 @@ namespace UnityEngine
             n += Send<IPointerUpHandler>(press, h => h.OnPointerUp(data));
             if (press == clickable) n += Send<IPointerClickHandler>(press, h => h.OnPointerClick(data));
             return n > 0;
+        }
+
+        private static GameObject pressed;
+        private static PointerEventData pressData;
+
+        // Pointer down on an object that stays pressed (a long press) until PointerUp.
+        public static bool PointerDown(string path)
+        {
+            GameObject go = PointAt(path, out pressData);
+            pressed = go == null ? null : Nearest<IPointerDownHandler>(go);
+            return Send<IPointerDownHandler>(pressed, h => h.OnPointerDown(pressData)) > 0;
+        }
+
+        public static bool PointerUp()
+        {
+            GameObject go = pressed;
+            pressed = null;
+            return Send<IPointerUpHandler>(go, h => h.OnPointerUp(pressData)) > 0;
         }
 
         // Exit goes to the last hovered object and its parents, enter to the new one and its parents,

@@ -38,6 +38,7 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         public float drag { get; set; }
+        public float gravityScale { get; set; } = 1f;
 
         public Rigidbody2D()
         {
@@ -70,7 +71,7 @@ namespace UnityEngine
             {
                 if (!b.gameObject.activeInHierarchy) continue;
                 Vector2 v = b.velocity;
-                v.y += Gravity * dt;
+                v.y += Gravity * b.gravityScale * dt;
                 v *= 1f / (1f + dt * b.drag);
                 b.velocity = v;
                 b.transform.position += new Vector3(v.x * dt, v.y * dt, 0f);
