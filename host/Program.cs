@@ -10,6 +10,7 @@ using UnityEngine.EventSystems;
 public static class Program
 {
     static GameServer.GameServerStandIn server;
+    static string hovered;
 
     public static void Main(string[] args)
     {
@@ -56,7 +57,7 @@ public static class Program
         switch (w[0])
         {
             case "click": Report(EngineHost.Click(arg), arg); break;
-            case "hover": Report(EngineHost.Hover(arg), arg); break;
+            case "hover": Report(EngineHost.Hover(arg), hovered = arg); break;
             case "drag":
                 string[] d = arg.Split(' ');
                 string path = string.Join(" ", d, 0, d.Length - 2);
@@ -67,8 +68,20 @@ public static class Program
                 EngineHost.Tick();
                 EngineHost.ReleaseKey(Key(arg));
                 break;
-            case "hold": EngineHost.PressKey(Key(arg)); break;
-            case "release": EngineHost.ReleaseKey(Key(arg)); break;
+            case "hold":
+                EngineHost.PressKey(Key(arg));
+                if (Key(arg) == KeyCode.Mouse0 && hovered != null)
+                {
+                    EngineHost.PointerDown(hovered);
+                }
+                break;
+            case "release":
+                EngineHost.ReleaseKey(Key(arg));
+                if (Key(arg) == KeyCode.Mouse0)
+                {
+                    EngineHost.PointerUp();
+                }
+                break;
             case "mouse": EngineHost.SetMousePosition(new Vector2(Num(arg.Split(' ')[0]), Num(arg.Split(' ')[1]))); break;
             case "wait": EngineHost.Wait(Num(arg)); return;
             case "show": Console.WriteLine(EngineHost.ListActive()); break;

@@ -265,6 +265,7 @@ public class AchievementPanel : BaseUIForms
 				book.LeftNext.sprite = book.leftBackground;
 				book.RightNext.sprite = book.rightBackground;
 			}
+			bookCanvasGroup.DOFade(1f, 0.2f);
 			((Component)book).transform.DOMoveY(((Component)book).transform.position.y - 1.5f, 0.2f).OnComplete(delegate
 			{
 				SetToggleInteractable(interactable: true);

@@ -189,6 +189,7 @@ public class ColorFillingGameMgr : BaseUIForms
         }
         // The score is truncated to an int, so 99.9 becomes 99.
         UIManager.Instance.ShowUIForms("MiniGameOverPanel", (int)correctness, "ColorFillingGamePanel");
+        AudioManager.Instance.StopBGM();
     }
     private void OnBackBtnClicked()
     {

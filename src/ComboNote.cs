@@ -162,6 +162,7 @@ public class ComboNote : MusicGameNote
         if (_mgr.MusicTime < endTime)
         {
             Debug.Log("too early");
+            _mgr.isHandlingNote = false;
             _mgr.HandleResult(MusicGameMgr.JudgeResult.Bad);
             return MusicGameMgr.JudgeResult.Bad;
         }

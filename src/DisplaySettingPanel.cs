@@ -41,6 +41,8 @@ public class DisplaySettingPanel : SerializedMonoBehaviour
         
         // Stored brightness is converted back to slider space; see BrightnessToSliderValue.
         brightnessSlider.value = BrightnessToSliderValue(DataManager.Instance.Brightness);
+        lastResolution = DataManager.Instance.Resolution;
+        resolutionDropdown.value = lastResolution;
         
         // 添加监听器
         for(int i = 0; i<displayModeToggle.Count; i++)
@@ -62,6 +64,7 @@ public class DisplaySettingPanel : SerializedMonoBehaviour
         }
         
         brightnessSlider.onValueChanged.AddListener(OnBrightnessChanged);
+        resolutionDropdown.onValueChanged.AddListener(OnResolutionChanged);
 
         // 初始化语言选项
         languageDropdown.options.Clear();
@@ -96,6 +99,12 @@ public class DisplaySettingPanel : SerializedMonoBehaviour
             DataManager.Instance.DisplayMode = option;
         }
         displayModeToggle[option].transform.GetChild(0).gameObject.SetActive(isOn);
+    }
+
+    private void OnResolutionChanged(int option)
+    {
+        ConfirmSettingsChange();
+        DataManager.Instance.Resolution = option;
     }
 
     private void OnLanguageChanged(int option)
@@ -163,6 +172,7 @@ public class DisplaySettingPanel : SerializedMonoBehaviour
     {
         // Confirming makes the current mode the new revert target and persists settings.
         lastDiaplayMode = DataManager.Instance.DisplayMode;
+        lastResolution = DataManager.Instance.Resolution;
         DataManager.Instance.SaveSettingInfo();
     }
 

@@ -977,6 +977,7 @@ public class EliminateGamePanel : SUIFW.BaseUIForms, IBeginDragHandler, IDragHan
             {
                 SUIFW.UIManager.Instance.ShowUIForms("EliminateGameOverPanel", score, "EliminateGamePanel");
                 MonoSingleton<GlobalManager>.Instance.miniGameManager.isPlaying = false;
+                AudioManager.Instance.StopBGM();
                 isForcePlayVideo = true;
                 break;
             }

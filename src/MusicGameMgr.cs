@@ -839,9 +839,10 @@ public class MusicGameMgr : MonoBehaviour
         
         note.transform.DOMove(noteFlyBackPoint.position, 0.5f).SetEase(Ease.InOutQuad).OnComplete(() =>
         {
-            // The effect note was given the red sprite, so it is reset to yellow before pooling,
-            // since tap pools are shared with normal tap notes.
+            // The effect note was given the red sprite and the effect flag, so both are reset before
+            // pooling, since tap pools are shared with normal tap notes.
             if (isTempNoteOfCombo) note.GetComponent<Image>().sprite = yellowTapSprite;
+            if (isTempNoteOfCombo) ((TapNote)note).isForEffect = false;
             DestroyNote(note);
         });
     }

@@ -254,7 +254,7 @@ public class MusicGamePanel : BaseUIForms
         // slide-in, one second each.
         panelAnimation.Join(DOTween.To(() => currentScore,
                 x => currentScore = x, score, duration)
-            .OnUpdate(() => finishScoreText.text = "得分: " + FormatScore(currentScore))
+            .OnUpdate(() => finishScoreText.text = LocalizationMgr.GetWordByDirect(15042) + FormatScore(currentScore))
             .SetEase(Ease.OutQuad));
 
         panelAnimation.OnComplete(() =>

@@ -460,6 +460,9 @@ public class RacingGamePanel : SUIFW.BaseUIForms
 
     public void PlayEventVideo(string path)
     {
+        isPlaying = true;
+        videoPanel.gameObject.SetActive(true);
+        MediaPlayerManager.Instance.PlayVideo(path, videoPanel, false);
     }
 
     private void OnMediaPlayerEvent(params object[] kv)
@@ -492,6 +495,7 @@ public class RacingGamePanel : SUIFW.BaseUIForms
     {
         GameEndType endType = (GameEndType)obj[0];
         GlobalManager.Instance.miniGameManager.isPlaying = false;
+        AudioManager.Instance.StopBGM();
         if (endType.Equals(GameEndType.TimeOut))
         {
             score = 0;

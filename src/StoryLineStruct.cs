@@ -63,6 +63,7 @@ public class StoryLineStruct : MonoBehaviour {
             Destroy(obj);
         }
         chapterJumpObjs.Clear();
+        OnDisable();
         // Offset is zero while nodes are placed, so node positions are raw coordinate times
         // spacing.
         startOffset = new Vector2(0f, 0f);
@@ -157,8 +158,6 @@ public class StoryLineStruct : MonoBehaviour {
             GameObject go;
             //获取对应的章节ui
             StoryPoint sp;
-            // createdUIs is cleared only in OnDisable, so showing another character while enabled
-            // reuses cards by ID.
             if (!createdUIs.TryGetValue(pn.ID, out sp)) {
                 go = cardObjPool.Get();
                 go.name = pn.ID.ToString();
@@ -194,7 +193,6 @@ public class StoryLineStruct : MonoBehaviour {
                     // Fixed expression "1&0", a one-cell step to the right.
                     var tempoStr = 1 + "&" + 0;
                     _lineGO.GetComponent<LineObj>().Init(characterData,tempoStr,highLightlineTransform);
-                    // Dictionary.Add throws if this key is already present.
                     lineObjs.Add(pn.ID + "-" + cfg.CustomLine[0], _lineGO.GetComponent<LineObj>());//存储线，方便后续重新高亮
                     _lineGO.GetComponent<LineObj>().name = pn.ID + "-" + cfg.CustomLine[0];//给线重命名，方便后续路径查找
 

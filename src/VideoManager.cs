@@ -186,7 +186,6 @@ public class VideoManager : ManagerBase
             saveData.curSelectPoints = data.curSelectPoints;
             ES3.Save<CharacterData>("CharacterDataDic" + saveData.characterID.ToString(), saveData);
         }
-        DataManager.Instance.SaveData<int>("MovieClipID", curVideoId);
     }
 
     public override void OnUpdate()

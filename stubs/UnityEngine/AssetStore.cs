@@ -11,8 +11,9 @@
 //                                                  { "a/b": { "Type": { "field": <json> } } } components with values
 //                                                  (a field's object "b" next to "a" moves under "a"); a child
 //                                                  component takes "counts" from the entry named after its class
-//                                                  "@a/b" as a Unity-object value: the object at a/b in this prefab
+//                                                  A Unity-object value "@a/b" is the object at a/b in this prefab.
 //             "inactive": [ "a/b" ],               children saved inactive
+//             "tags": { "a/b": "Tag" },            children's (or, for "", the root's) tag
 //             "onClick": { "a/b": "Method" } } }   that child's UnityEngine.UI.Button calls the root component's public method
 // A texture's entry { "opaque": [u0, v0, u1, v1] } makes that UV rectangle of its blank placeholder opaque white (mask art).
 using System;
@@ -36,6 +37,7 @@ namespace UnityEngine
             public Dictionary<string, JToken> children;
             public Dictionary<string, string> onClick;
             public List<string> inactive;
+            public Dictionary<string, string> tags;
             public float[] opaque;
         }
 
@@ -90,7 +92,7 @@ namespace UnityEngine
         {
             if (s_Types.TryGetValue(name, out var t)) return t;
             string engine = s_Engine.GetName().Name;
-            var all = AppDomain.CurrentDomain.GetAssemblies().Where(a => a == s_Engine || a.GetReferencedAssemblies().Any(r => r.Name == engine))
+            var all = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(s_Engine).Assemblies.Where(a => a == s_Engine || a.GetReferencedAssemblies().Any(r => r.Name == engine))
                 .OrderBy(a => a == s_Engine).SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } });
             return s_Types[name] = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
         }
@@ -127,6 +129,7 @@ namespace UnityEngine
                 }
             }
             foreach (var path in view.inactive ?? new List<string>()) Child(root, path).SetActive(false);
+            foreach (var kv in view.tags ?? new Dictionary<string, string>()) Child(root, kv.Key).tag = kv.Value;
             var button = FindType("UnityEngine.UI.Button");
             foreach (var kv in view.onClick ?? new Dictionary<string, string>())
             {

@@ -11,6 +11,7 @@ namespace UnityEngine
     internal static class Cloner
     {
         static readonly object Skip = new object();
+        static bool s_Odin; // Odin's serializer also keeps plain classes that are not [Serializable]
         static readonly Assembly s_Engine = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -90,7 +91,12 @@ namespace UnityEngine
             }
             var root = CloneTree(src, map);
             foreach (var kv in map.ToArray())
-                if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
+                if (kv.Key is Component c && !(c is Transform))
+                {
+                    s_Odin = c is Sirenix.OdinInspector.SerializedMonoBehaviour;
+                    CopyFields(c, kv.Value, map);
+                    s_Odin = false;
+                }
             root.name = src.name + "(Clone)";
             bool active = root.m_ActiveSelf;
             root.m_ActiveSelf = false;
@@ -178,7 +184,7 @@ namespace UnityEngine
                 return map[v] = NewList(t, items);
             }
             if (t.IsValueType && (IsEngine(t) || t.IsGenericType)) return v;
-            if (!IsDataClass(t)) return Skip;
+            if (!IsDataClass(t) && !(s_Odin && t.IsClass && !typeof(Delegate).IsAssignableFrom(t))) return Skip;
             object copy = t.IsValueType ? RuntimeHelpers.GetUninitializedObject(t) : NewData(t, 8);
             map[v] = copy;
             CopyFields(v, copy, map);

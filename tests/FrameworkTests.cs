@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using Xunit;
+
+public class FrameworkTests
+{
+    sealed class Forms
+    {
+        readonly object manager;
+        public Forms(GameRun run) => manager = run.Static("SUIFW.UIManager", "Instance");
+        public void Show(string name, params object[] args) => manager.GetType().GetMethod("ShowUIForms").Invoke(manager, new object[] { name, args });
+        public void Close(string name) => manager.GetType().GetMethod("CloseOrReturnUIForms").Invoke(manager, new object[] { name });
+        public bool Shown(string name)
+        {
+            object form = manager.GetType().GetMethod("GetUIForms").Invoke(manager, new object[] { name });
+            return form != null && (bool)form.GetType().GetField("isShow").GetValue(form);
+        }
+    }
+
+    [Fact]
+    public void FirstScreensLoadByNameAndFirstPanelReplacesTheShownOne()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        var forms = new Forms(run);
+        Assert.True(forms.Shown("LoginPanel"));
+        forms.Show("PopUpPanel", "?", null, null);
+        forms.Show("LoadingPanel", false);
+        Assert.True(forms.Shown("PopUpPanel") && forms.Shown("LoadingPanel"));
+        foreach (string name in new[] { "SettingPanel", "StartAddPanel", "StartPanel" })
+        {
+            forms.Show(name);
+            Assert.True(forms.Shown(name), name);
+        }
+        Assert.False(forms.Shown("LoginPanel"));
+        Assert.False(forms.Shown("StartAddPanel"));
+        forms.Show("NoSuchPanel");
+    }
+
+    [Fact]
+    public void ClosingAReverseChangeFormReturnsTheFormsItHid()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        var forms = new Forms(run);
+        forms.Show("FootballGamePanel");
+        Assert.False(forms.Shown("LoginPanel"));
+        forms.Close("FootballGamePanel");
+        Assert.True(forms.Shown("LoginPanel"));
+        Assert.False(forms.Shown("FootballGamePanel"));
+        forms.Close("FootballGamePanel");
+        Assert.True(forms.Shown("LoginPanel"));
+    }
+
+    [Fact]
+    public void AHandlerMayChangeListenersWhileItsMessageIsSent()
+    {
+        var calls = new List<string>();
+        MessageCenter.DelMessageDelivery second = kv => calls.Add("second");
+        MessageCenter.DelMessageDelivery first = null;
+        first = kv =>
+        {
+            calls.Add("first " + kv[0]);
+            MessageCenter.RemoveMsgListener("FrameworkTest", first);
+            MessageCenter.AddMsgListener("FrameworkTest", second);
+        };
+        MessageCenter.AddMsgListener("FrameworkTest", first);
+        MessageCenter.SendMessage("FrameworkTest", 1);
+        MessageCenter.SendMessage("FrameworkTest", 2);
+        Assert.Equal(new[] { "first 1", "second" }, calls);
+    }
+
+    [Fact]
+    public void WordsFollowTheChosenLanguage()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        var localization = run.Type("LocalizationMgr");
+        string Word() => (string)localization.GetMethod("GetWordByDirect").Invoke(null, new object[] { 15049 });
+        string english = Word();
+        object mgr = run.Static("LocalizationMgr", "Instance");
+        localization.GetMethod("ChangeLanguage").Invoke(mgr, new object[] { 1 });
+        Assert.NotEqual(english, Word());
+        Assert.Equal(1, (int)run.Static("LocalizationMgr", "curLanguage"));
+        using var again = new GameRun(run.SaveDir);
+        again.Do("wait 1");
+        Assert.Equal(1, (int)again.Static("LocalizationMgr", "curLanguage"));
+    }
+}

@@ -1,0 +1,126 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class MiniGameTests
+{
+    // Continues a save at the clip whose end opens the mini-game, and closes the game's tips.
+    static GameRun At(int clip, string tips = "MiniGameTipPanel(Clone)/closeBtn")
+    {
+        string dir = Directory.CreateTempSubdirectory("game-save").FullName;
+        File.WriteAllText(dir + "/SaveFile.es3", "{\"MovieClipID\":" + clip + "}");
+        var run = new GameRun(dir);
+        run.Do("wait 3", "click enterBtn", "wait 12", "click " + tips);
+        return run;
+    }
+
+    static int Next(GameRun run, string overPanel = "MiniGameOverPanel(Clone)/btn")
+    {
+        run.Do("click " + overPanel, "wait 2");
+        return (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"];
+    }
+
+    [Fact]
+    public void NumberPuzzleCountsMissesAndARightAnswerWins()
+    {
+        using var run = At(301201);
+        run.Do("click numberBtns/4", "click okBtn");
+        Assert.DoesNotContain("jumpBtn", run.Do("show"));
+        Assert.Contains("jumpBtn", run.Do("click okBtn", "show"));
+        run.Do("click numberBtns/5", "click numberBtns/3", "click backBtn", "click numberBtns/9", "click okBtn", "wait 1");
+        Assert.Contains("Great job!", run.Do("show"));
+        Assert.Equal(300902, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+    }
+
+    [Fact]
+    public void NumberPuzzleSkipScoresZero()
+    {
+        using var run = At(301201);
+        run.Do("click okBtn", "click okBtn", "click jumpBtn", "wait 2");
+        Assert.Equal(300901, (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"]);
+    }
+
+    [Fact]
+    public void NailColouringResetClearsAndNailCoverageScores()
+    {
+        using var run = At(400201);
+        run.Do("wait 4", "hover colorFillingAreaMouseChanger", "hover foot", "hold Mouse0", "wait 0.2", "release Mouse0",
+            "click resetBtn", "click OKBtn", "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "release Mouse0",
+            "click confirmBtn", "click OKBtn", "wait 1");
+        Assert.Contains("\"95%\"", run.Do("show"));
+        Assert.Equal(400902, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+    }
+
+    [Fact]
+    public void NailColouringPaintOnTheFootScoresZero()
+    {
+        using var run = At(400201);
+        run.Do("wait 4", "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "hover foot", "wait 0.2",
+            "release Mouse0", "click confirmBtn", "click OKBtn", "wait 1");
+        Assert.Contains("\"0%\"", run.Do("show"));
+    }
+
+    [Fact]
+    public void GoldCatchingScoresCatchesUntilTheBomb()
+    {
+        using var run = At(400401);
+        Assert.Contains("\"Score:1\"", run.Do("wait 3", "show"));
+        run.Do("hold D", "wait 2", "release D", "wait 4");
+        Assert.Contains("\"00:56\"", run.Do("show"));
+        Assert.Contains("\"Score: 4\"", run.Do("wait 8", "show"));
+        Assert.Equal(400901, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+    }
+
+    [Fact]
+    public void Match3ClearsASwapThatMatchesAndTheTimerEndsIt()
+    {
+        using var run = At(400301);
+        run.Do("wait 4");
+        string shown = "\"Score: 0\"";
+        for (int i = 0; i < 30 && shown.Contains("\"Score: 0\""); i++)
+        {
+            int x = -250 + i % 5 * 100, y = -250 + i / 5 * 100;
+            shown = run.Do($"mouse {x} {y}", "key Mouse0", $"mouse {x + 100} {y}", "key Mouse0", "wait 1", "show");
+        }
+        int score = int.Parse(Regex.Match(shown, "Score: (\\d+)").Groups[1].Value);
+        Assert.True(score >= 100);
+        Assert.Contains("MiniGameOverPanel", run.Do("wait 60", "show"));
+        Assert.Equal(score >= 2000 ? 400902 : 400901, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+    }
+
+    // Chart (MusicGameCfg): taps at 0.6 and 1.0 s, a hold 1.3-1.7, a drum roll 1.9-2.3, a tap at 2.8; the song lasts 3 s.
+    static readonly string[] Taps = { "wait 0.57", "key Space", "wait 0.37", "key Space", "wait 0.25", "hold Space", "wait 0.38", "release Space" };
+
+    [Fact]
+    public void RhythmGameJudgesSpaceOnTheChartAndReturnsByScore()
+    {
+        using var run = At(200102, "MusicGameTipPanel(Clone)/closeBtn");
+        run.Do(Taps);
+        run.Do("wait 0.18", "hold Space", "wait 0.1", "release Space", "hold Space", "wait 0.25", "release Space", "wait 0.48", "key Space");
+        string shown = run.Do("wait 3", "show");
+        Assert.Contains("Combo<color=#000000>x7", shown);
+        Assert.Contains("\"<sprite=6><sprite=8><sprite=0>\"", shown);
+        Assert.Contains("Su QingAffection: +5", shown);
+        run.Do("key Return", "wait 2");
+        Assert.Equal(200104, (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"]);
+    }
+
+    [Fact]
+    public void RhythmGameEarlyDrumRollPressLeavesTheNextTapJudgedOnPress()
+    {
+        using var run = At(200102, "MusicGameTipPanel(Clone)/closeBtn");
+        run.Do(Taps);
+        Assert.Contains("\"<sprite=4><sprite=0><sprite=0>\"", run.Do("key Space", "wait 1.03", "hold Space", "wait 0.15", "release Space", "show"));
+    }
+
+    [Fact]
+    public void RacingTimesOutWhenTheRivalArrivesFirst()
+    {
+        using var run = At(300301);
+        run.Do("wait 4", "key D", "key W");
+        Assert.Contains("\"00:08\"", run.Do("wait 6", "show"));
+        Assert.Contains("Keep trying!", run.Do("wait 70", "show"));
+        Assert.Equal(300901, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+    }
+}
