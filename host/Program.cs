@@ -35,12 +35,14 @@ public static class Program
         }
         Application.streamingAssetsPath = Path.Combine(root, "StreamingAssets");
         Application.persistentDataPath = Directory.CreateDirectory(saveDir).FullName;
-        var cfg = JObject.Parse(File.ReadAllText(Path.Combine(root, "host", "GlobalConfig.json")));
+        var file = JObject.Parse(File.ReadAllText(Path.Combine(root, "host", "GlobalConfig.json")));
+        var cfg = (JObject)file.DeepClone();
         if (configJson != null)
         {
             cfg.Merge(JObject.Parse(configJson));
         }
-        server = GameServer.GameServerStandIn.Start(new Uri((string)cfg["PathIPAuth"]).Port, (string)cfg["StrUserName"], (string)cfg["StrPassWord"]);
+        // The server keeps the file's account, so a run may sign in with another.
+        server = GameServer.GameServerStandIn.Start(new Uri((string)cfg["PathIPAuth"]).Port, (string)file["StrUserName"], (string)file["StrPassWord"]);
         cfg["PathIPLogin"] = cfg["PathIPAuth"] = server.Url;
 
         JsonConvert.PopulateObject(cfg.ToString(), new GameObject("GlobalConfig").AddComponent<GlobalConfig>());

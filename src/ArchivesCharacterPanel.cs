@@ -116,7 +116,6 @@ public class ArchivesCharacterPanel : SUIFW.BaseUIForms
     {
         base.Display(list);
         int id = (int)list[0];
-        ReadArchiveInfo(id);
 
         var list2 = DataManager.Instance.archivesInfoList[id];
         print(list2.Length);
@@ -125,6 +124,7 @@ public class ArchivesCharacterPanel : SUIFW.BaseUIForms
             unlockObjs[i].SetActive(list2[i]);
             lockObjs[i].SetActive(!list2[i]);
         }
+        ReadArchiveInfo(id);
     }
 
     /// <summary>

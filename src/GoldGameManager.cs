@@ -49,9 +49,9 @@ public class GoldGameManager : SerializedMonoBehaviour
         foreach (var info in sortedArray)
         {
             // One-shot ticker per config row; the closure reads only info.Value, so each ticker
-            // keeps its own row's area and type.
+            // keeps its own row's area and type. Rows due after the game has ended spawn nothing.
             CTimeTickMgr.Inst.PushTicker(info.Value.Time,
-                (p) => { CreateFallObject(info.Value.AreaId, info.Value.Type); }, CTimeTickMgr.EMLoopType.Once);
+                (p) => { if (GlobalManager.Instance.miniGameManager.isPlaying) CreateFallObject(info.Value.AreaId, info.Value.Type); }, CTimeTickMgr.EMLoopType.Once);
         }
     }
 

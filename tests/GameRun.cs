@@ -27,10 +27,13 @@ public sealed class GameRun : IDisposable
     readonly Type program;
     public readonly string SaveDir;
 
-    public GameRun(string saveDir = null, string configJson = null)
+    /// <param name="beforeStart">runs once this run's assemblies are loaded, before the scene is built</param>
+    public GameRun(string saveDir = null, string configJson = null, Action<GameRun> beforeStart = null)
     {
         SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game-save").FullName;
         program = context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("Program");
+        context.LoadFromAssemblyName(new AssemblyName("Game"));
+        context.LoadFromAssemblyName(new AssemblyName("Stubs"));
         string json = "{\"PathIPAuth\":\"http://127.0.0.1:0\"}";
         if (configJson != null)
         {
@@ -38,6 +41,7 @@ public sealed class GameRun : IDisposable
             merged.Merge(Newtonsoft.Json.Linq.JObject.Parse(configJson));
             json = merged.ToString();
         }
+        beforeStart?.Invoke(this);
         Call(() => program.GetMethod("Start").Invoke(null, new object[] { SaveDir, json }));
     }
 

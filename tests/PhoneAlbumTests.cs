@@ -111,13 +111,23 @@ public class PhoneAlbumTests
     }
 
     [Fact]
-    public void WithoutUnlockAllArchiveEntriesAndAlbumItemsAreLocked()
+    public void WithoutUnlockAllOnlyPlayedClipsUnlockArchiveEntriesAndAlbumItems()
     {
-        using var run = new GameRun(configJson: "{\"unlockAllVideo\":false}");
-        string archive = Do(run, "wait 2|click archivesBtn|wait 1|click characterPrefab(Clone)#4|wait 1|click allItem2|show");
-        Assert.Contains("allItem2 [button]\n          playBtn [button]\n          lockObj\n          lockObjs2", archive);
-        Assert.DoesNotContain("selectedGO", archive);
-        string wall = Do(run, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|show");
+        const string config = "{\"unlockAllVideo\":false}";
+        string dir;
+        using (var run = new GameRun(configJson: config))
+        {
+            dir = run.SaveDir;
+            Do(run, "wait 2|click enterBtn|wait 3");
+        }
+        using var again = new GameRun(dir, config);
+        string played = Do(again, "wait 2|click archivesBtn|wait 1|click characterPrefab(Clone)|wait 1|show");
+        Assert.Contains("mainTxt \"The day you met Bai Lu.\"", played);
+        Assert.Contains("allItem1 [button]\n          playBtn [button]\n          lockObj\n          lockObjs1", played);
+        string locked = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click characterPrefab(Clone)#4|wait 1|show");
+        Assert.Contains("mainTxt\n", locked);
+        Assert.DoesNotContain("selectedGO", locked);
+        string wall = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|show");
         Assert.Contains("unlockCountText \"0/3\"", wall);
         Assert.Contains("item1\n            blackMask\n            lockFrame", wall);
     }
