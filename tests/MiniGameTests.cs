@@ -15,10 +15,18 @@ public class MiniGameTests
         return run;
     }
 
-    static int Next(GameRun run, string overPanel = "MiniGameOverPanel(Clone)/btn")
+    // The over panel's Next returns to the story; the clip the score leads to is saved.
+    static int Next(GameRun run, string command = "click MiniGameOverPanel(Clone)/btn")
     {
-        run.Do("click " + overPanel, "wait 2");
+        run.Do(command, "wait 2");
         return (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"];
+    }
+
+    static bool BgmPlaying(GameRun run)
+    {
+        object audio = run.Static("AudioManager", "Instance");
+        object source = audio.GetType().GetField("bgmSource").GetValue(audio);
+        return (bool)source.GetType().GetProperty("isPlaying").GetValue(source);
     }
 
     [Fact]
@@ -30,15 +38,15 @@ public class MiniGameTests
         Assert.Contains("jumpBtn", run.Do("click okBtn", "show"));
         run.Do("click numberBtns/5", "click numberBtns/3", "click backBtn", "click numberBtns/9", "click okBtn", "wait 1");
         Assert.Contains("Great job!", run.Do("show"));
-        Assert.Equal(300902, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+        Assert.Equal(300902, Next(run, "click EliminateGameOverPanel(Clone)/btn"));
     }
 
     [Fact]
     public void NumberPuzzleSkipScoresZero()
     {
         using var run = At(301201);
-        run.Do("click okBtn", "click okBtn", "click jumpBtn", "wait 2");
-        Assert.Equal(300901, (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"]);
+        run.Do("click okBtn", "click okBtn");
+        Assert.Equal(300901, Next(run, "click jumpBtn"));
     }
 
     [Fact]
@@ -49,14 +57,17 @@ public class MiniGameTests
             "click resetBtn", "click OKBtn", "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "release Mouse0",
             "click confirmBtn", "click OKBtn", "wait 1");
         Assert.Contains("\"95%\"", run.Do("show"));
-        Assert.Equal(400902, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+        Assert.False(BgmPlaying(run));
+        Assert.Equal(400902, Next(run));
     }
 
-    [Fact]
-    public void NailColouringPaintOnTheFootScoresZero()
+    [Theory]
+    [InlineData("wait 0", "foot")]
+    [InlineData("click blackBrush", "colorFillingAreaMouseChanger")]
+    public void NailColouringScoresZeroForPaintOnTheFootOrTooMuchBlackInk(string brush, string area)
     {
         using var run = At(400201);
-        run.Do("wait 4", "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "hover foot", "wait 0.2",
+        run.Do("wait 4", brush, "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "hover " + area, "wait 0.2",
             "release Mouse0", "click confirmBtn", "click OKBtn", "wait 1");
         Assert.Contains("\"0%\"", run.Do("show"));
     }
@@ -68,8 +79,10 @@ public class MiniGameTests
         Assert.Contains("\"Score:1\"", run.Do("wait 3", "show"));
         run.Do("hold D", "wait 2", "release D", "wait 4");
         Assert.Contains("\"00:56\"", run.Do("show"));
-        Assert.Contains("\"Score: 4\"", run.Do("wait 8", "show"));
-        Assert.Equal(400901, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+        string shown = run.Do("wait 5.8", "show");
+        Assert.Contains("\"Score: 4\"", shown);
+        Assert.DoesNotContain("FallObjectItem", shown);
+        Assert.Equal(400901, Next(run));
     }
 
     [Fact]
@@ -77,16 +90,21 @@ public class MiniGameTests
     {
         using var run = At(400301);
         run.Do("wait 4");
+        // Tile (0, 0) sits on gridStartTrans, tiles are 100 apart; try right-hand swaps until one scores.
+        object start = run.Type("UnityEngine.EngineHost").GetMethod("FindPath").Invoke(null, new object[] { "gridStartTrans" });
+        object t = start.GetType().GetProperty("transform").GetValue(start), p = t.GetType().GetProperty("position").GetValue(t);
+        float x0 = (float)p.GetType().GetField("x").GetValue(p), y0 = (float)p.GetType().GetField("y").GetValue(p);
         string shown = "\"Score: 0\"";
         for (int i = 0; i < 30 && shown.Contains("\"Score: 0\""); i++)
         {
-            int x = -250 + i % 5 * 100, y = -250 + i / 5 * 100;
+            float x = x0 + i % 5 * 100, y = y0 + i / 5 * 100;
             shown = run.Do($"mouse {x} {y}", "key Mouse0", $"mouse {x + 100} {y}", "key Mouse0", "wait 1", "show");
         }
         int score = int.Parse(Regex.Match(shown, "Score: (\\d+)").Groups[1].Value);
         Assert.True(score >= 100);
-        Assert.Contains("MiniGameOverPanel", run.Do("wait 60", "show"));
-        Assert.Equal(score >= 2000 ? 400902 : 400901, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+        Assert.Contains("EliminateGameOverPanel", run.Do("wait 60", "show"));
+        Assert.False(BgmPlaying(run));
+        Assert.Equal(score >= 2000 ? 400902 : 400901, Next(run, "click EliminateGameOverPanel(Clone)/btn"));
     }
 
     // Chart (MusicGameCfg): taps at 0.6 and 1.0 s, a hold 1.3-1.7, a drum roll 1.9-2.3, a tap at 2.8; the song lasts 3 s.
@@ -101,9 +119,9 @@ public class MiniGameTests
         string shown = run.Do("wait 3", "show");
         Assert.Contains("Combo<color=#000000>x7", shown);
         Assert.Contains("\"<sprite=6><sprite=8><sprite=0>\"", shown);
+        Assert.Contains("\"Score <voffset=0.3em><sprite=6>", shown);
         Assert.Contains("Su QingAffection: +5", shown);
-        run.Do("key Return", "wait 2");
-        Assert.Equal(200104, (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"]);
+        Assert.Equal(200104, Next(run, "key Return"));
     }
 
     [Fact]
@@ -121,6 +139,15 @@ public class MiniGameTests
         run.Do("wait 4", "key D", "key W");
         Assert.Contains("\"00:08\"", run.Do("wait 6", "show"));
         Assert.Contains("Keep trying!", run.Do("wait 70", "show"));
-        Assert.Equal(300901, Next(run, "EliminateGameOverPanel(Clone)/btn"));
+        Assert.False(BgmPlaying(run));
+        Assert.Equal(300901, Next(run));
+    }
+
+    [Fact]
+    public void RacingInTheLeftLaneCollectsBoostsAndWins()
+    {
+        using var run = At(300301);
+        Assert.Contains("Great job!", run.Do("wait 3.5", "key A", "wait 80", "show"));
+        Assert.Equal(300902, Next(run));
     }
 }
