@@ -145,11 +145,7 @@ public class SettingsSaveTests
         using var again = new GameRun(dir, steam);
         again.Do("wait 2", "click resetBtn", "click confirmButton");
         Assert.True(Save(again).ContainsKey("MovieClipID"));
-        var host = again.Type("UnityEngine.EngineHost");
-        host.GetMethod("PointerDown").Invoke(null, new object[] { "confirmButton" });
-        again.Do("wait 3.2");
-        host.GetMethod("PointerUp").Invoke(null, null);
-        string shown = again.Do("show");
+        string shown = again.Do("hover confirmButton", "hold Mouse0", "wait 3.2", "release Mouse0", "show");
         Assert.False(Save(again).ContainsKey("MovieClipID"));
         Assert.Contains("startTxt \"Start\"", shown);
         Assert.DoesNotContain("PopUpPanel", shown);
