@@ -47,13 +47,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         internal static readonly List<Object> Loaded = new List<Object>();
 
-        internal static void Clear()
-        {
-            s_Views = null;
-            s_Cache.Clear();
-            Loaded.Clear();
-        }
-
         internal static Object Load(string key, Type type)
         {
             bool prefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);

@@ -63,25 +63,7 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => Input.Press(key);
         public static void ReleaseKey(KeyCode key) => Input.Release(key);
-        public static void PressMouse(int button) => Input.Press(KeyCode.Mouse0 + button);
-        public static void ReleaseMouse(int button) => Input.Release(KeyCode.Mouse0 + button);
         public static void SetMousePosition(Vector2 position) => Input.s_MousePosition = position;
-
-        public static void ResetWorld()
-        {
-            foreach (var g in RootObjects()) DestroyNow(g);
-            s_Roots.Clear();
-            s_Behaviours.Clear();
-            s_Coroutines.Clear();
-            s_Invokes.Clear();
-            s_PendingDestroy.Clear();
-            AssetStore.Clear();
-            FrameSyncContext.Instance.Clear();
-            Time.Reset();
-            Input.Reset();
-            Random.Reset(0);
-            QuitRequested = false;
-        }
 
         static void Broadcast(string message)
         {

@@ -39,10 +39,5 @@ namespace UnityEngine
                 catch (Exception e) { Debug.LogException(e); }
             }
         }
-
-        internal void Clear()
-        {
-            lock (m_Queue) m_Queue.Clear();
-        }
     }
 }

@@ -32,6 +32,5 @@ namespace UnityEngine
         internal static void Press(KeyCode k) { if (s_Held.Add(k)) s_Down.Add(k); }
         internal static void Release(KeyCode k) { if (s_Held.Remove(k)) s_Up.Add(k); }
         internal static void EndFrame() { s_Down.Clear(); s_Up.Clear(); }
-        internal static void Reset() { s_Held.Clear(); EndFrame(); s_MousePosition = Vector3.zero; }
     }
 }

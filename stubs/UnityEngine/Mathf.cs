@@ -30,7 +30,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(0);
-        internal static void Reset(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : max < min ? max + 1 + rng.Next(min - max) : min;
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }

@@ -19,12 +19,5 @@ namespace UnityEngine
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
-
-        internal static void Reset()
-        {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
-            frameCount = 0;
-            timeScale = 1f;
-        }
     }
 }
