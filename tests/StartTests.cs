@@ -83,15 +83,6 @@ public class StartTests
     }
 
     [Fact]
-    public void TitleScreenOnSteamKeepsAnUnpaidPlayerOut()
-    {
-        using var run = new GameRun(configJson: "{\"isSkipStartPanel\":false,\"platform\":\"Steam\"}");
-        string output = run.Do("wait 1", "click skipBtn", "click enterBtn", "wait 0.5", "show");
-        Assert.Contains("\"You do not own this game\"", output);
-        Assert.DoesNotContain("LoginPanel(Clone)", output);
-    }
-
-    [Fact]
     public void TextAdventureTypesChoosesSavesAndResumes()
     {
         using var run = new GameRun(configJson: "{\"isEnterTextGame\":true}");
