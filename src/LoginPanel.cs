@@ -122,6 +122,12 @@ public class LoginPanel : BaseUIForms
 
     private void OnStartImage(object[] kv)
     {
+        int wordId = ES3.KeyExists("MovieClipID") ? 1505 : 1705;
+        startTxt.text = LocalizationMgr.GetWordByDirect(wordId);
+        if (startTxt1 != null)
+        {
+            startTxt1.text = LocalizationMgr.GetWordByDirect(wordId);
+        }
     }
     IEnumerator StartIE()
     {
@@ -255,11 +261,6 @@ public class LoginPanel : BaseUIForms
     {
         // Skips the refresh when the language has not changed since the last complete refresh.
         if(lastLanguageUsed == LocalizationMgr.curLanguage)
-        {
-            return;
-        }
-        // With this config path the refresh is skipped, and lastLanguageUsed is not updated.
-        if(GameConst.ConfigData_ResPath == "/Config/Config.data")
         {
             return;
         }

@@ -123,6 +123,10 @@ public class StoryPoint : MonoBehaviour
             end.SetActive(cfg.IsEnding == 7);
             dieEnd.SetActive(cfg.IsEnding == 8);
             miniGameIcon.gameObject.SetActive(false);
+            // A pooled point may carry another clip's title and click: an ending has neither.
+            LocalizationMgr.AddTextNotfication(title.gameObject, -1);
+            title.text = "";
+            btn.onClick.RemoveListener(OpenStoryLineDetailPanel);
             return;
         }
         else

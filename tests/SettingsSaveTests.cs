@@ -143,7 +143,8 @@ public class SettingsSaveTests
             run.Do("wait 2", "click enterBtn", "wait 1", "quit");
         }
         using var again = new GameRun(dir, steam);
-        again.Do("wait 2", "click resetBtn", "click confirmButton");
+        Assert.Contains("startTxt \"Continue\"", again.Do("wait 2", "show"));
+        again.Do("click resetBtn", "click confirmButton");
         Assert.True(Save(again).ContainsKey("MovieClipID"));
         string shown = again.Do("hover confirmButton", "hold Mouse0", "wait 3.2", "release Mouse0", "show");
         Assert.False(Save(again).ContainsKey("MovieClipID"));

@@ -35,12 +35,13 @@ public class StartTests
     }
 
     [Theory]
-    [InlineData("{}", "ID:400101")]
-    [InlineData("{\"MovieClipID\":100101}", "ID:100101")]
-    public void StartEntersTheSavedClipOrTheFirstStoryline(string save, string clip)
+    [InlineData("{}", "Start", "ID:100101")]
+    [InlineData("{\"MovieClipID\":100201,\"AppLanguage\":4}", "つづきから", "ID:100201")]
+    public void StartEntersTheSavedClipOrTheFirstStoryline(string save, string label, string clip)
     {
         using var run = Saved(save);
-        string output = run.Do("wait 2", "click enterBtn", "wait 0.5", "show");
+        Assert.Contains("startTxt \"" + label + "\"", run.Do("wait 2", "show"));
+        string output = run.Do("click enterBtn", "wait 0.5", "show");
         Assert.Contains("LoadingPanel(Clone)", output);
         Assert.Contains("GameWin(Clone)", output);
         Assert.Contains(clip, output);

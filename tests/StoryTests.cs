@@ -168,6 +168,7 @@ public class StoryTests
         using var run = new GameRun();
         string end = Node(run, 1, 101706, 16);
         Assert.Contains("loveValueTxts0 \"100%\"", end);
+        Assert.Contains("loveValueTxts3 \"100%\"", end);
         Assert.Contains(9, Save(run)["UnlockAchievementList"].ToObject<int[]>());
         Assert.Contains("Chapter2 [button]", run.Do("click backStoryBtn", "wait 1", "show"));
         run.Do("click 101706/btn", "wait 13");
@@ -190,9 +191,14 @@ public class StoryTests
     public void StoryMap_CardsNodesChapterJumpAndEscape()
     {
         using var run = new GameRun();
-        string map = run.Do("wait 2", "click storyBtn", "wait 1", "click CardObj(Clone)", "wait 1", "show");
+        Assert.Contains("videoUI", run.Do("wait 2", "click storyBtn", "wait 1", "hover CardObj(Clone)", "wait 1", "show"));
+        string map = run.Do("click CardObj(Clone)", "wait 1", "show");
         Assert.Contains("title \"First Meeting\"", map);
         Assert.Contains("charapterEnd", map);
+        // Reopened, the pooled points keep no other clip's title or click on the ending nodes.
+        map = run.Do("click close", "wait 2", "click contentTransform/CardObj(Clone)", "wait 1", "click 100204/btn", "wait 1", "show");
+        Assert.Matches("100204\\n *characterImage\\n *title\\n", map);
+        Assert.DoesNotContain("ID:100204", map);
         string jump = run.Do("click Chapter2", "wait 1", "show");
         Assert.Contains("text \"Switch to Su Qing's story?\"", jump);
         string su = run.Do("click confirmButton", "wait 1", "show");
@@ -205,9 +211,9 @@ public class StoryTests
     public void StoryMap_LockedCardDoesNothing()
     {
         using var run = new GameRun(configJson: NoUnlockAll);
-        string cards = run.Do("wait 2", "click storyBtn", "wait 1", "click CardObj(Clone)#1", "wait 1", "show");
+        string cards = run.Do("wait 2", "click storyBtn", "wait 1", "click CardObj(Clone)#4", "wait 1", "show");
         Assert.DoesNotContain("StoryLineDetailPanel", cards);
-        Assert.Contains("StoryLineDetailPanel", run.Do("click CardObj(Clone)#4", "wait 1", "show"));
+        Assert.Contains("StoryLineDetailPanel", run.Do("click CardObj(Clone)#1", "wait 1", "show"));
     }
 
     [Fact]
