@@ -17,7 +17,8 @@ public class CTimeTickMgr : MonoSingleton<CTimeTickMgr>
 
     public static CTimeTickMgr Inst => Instance;
 
-    public void PushTicker(float delay, Action<object> callback, EMLoopType loopType = EMLoopType.Once, bool unused = false)
+    /// <param name="ignoreTimeScale">every caller passes false: the delay runs in scaled time</param>
+    public void PushTicker(float delay, Action<object> callback, EMLoopType loopType = EMLoopType.Once, bool ignoreTimeScale = false)
     {
         tickers.Add(new KeyValuePair<float, Action<object>>(Time.time + delay, callback));
     }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class RankCfgMgr
 {
-    static RankCfgMgr mInstance;
+    private static RankCfgMgr mInstance;
     public static RankCfgMgr Instance
     {
         get
@@ -15,7 +15,7 @@ public class RankCfgMgr
         }
     }
 
-    Dictionary<int, RankCfg> mDict = new Dictionary<int, RankCfg>();
+    private Dictionary<int, RankCfg> mDict = new Dictionary<int, RankCfg>();
     public Dictionary<int, RankCfg> Dict
     {
         get

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// A list of rows made from ChildObj under the scroll view's content, bound through ItemCallback.
+/// </summary>
 [RequireComponent(typeof(ScrollRect))]
 public class RecyclingListView : MonoBehaviour
 {
@@ -12,22 +15,33 @@ public class RecyclingListView : MonoBehaviour
     public RecyclingListViewItem ChildObj;
     public Action<RecyclingListViewItem, int> ItemCallback;
 
-    readonly List<RecyclingListViewItem> rows = new List<RecyclingListViewItem>();
-    int rowCount;
+    private readonly List<RecyclingListViewItem> rows = new List<RecyclingListViewItem>();
+    private int rowCount;
 
-    // Setting the count rebinds every row: NotifyCurrentAssignment, then ItemCallback.
+    /// <summary>
+    /// Setting the count rebinds every row: NotifyCurrentAssignment, then ItemCallback.
+    /// </summary>
     public int RowCount
     {
-        get => rowCount;
+        get
+        {
+            return rowCount;
+        }
         set
         {
             rowCount = value;
             RectTransform content = Content;
-            while (rows.Count < rowCount) rows.Add(Instantiate(ChildObj, content));
+            while (rows.Count < rowCount)
+            {
+                rows.Add(Instantiate(ChildObj, content));
+            }
             for (int i = 0; i < rows.Count; i++)
             {
                 rows[i].gameObject.SetActive(i < rowCount);
-                if (i >= rowCount) continue;
+                if (i >= rowCount)
+                {
+                    continue;
+                }
                 rows[i].RectTransform.anchoredPosition = new Vector2(0, -i * RowHeight);
                 rows[i].NotifyCurrentAssignment(this, i);
                 ItemCallback?.Invoke(rows[i], i);
@@ -36,17 +50,26 @@ public class RecyclingListView : MonoBehaviour
         }
     }
 
-    float RowHeight => Math.Max(1f, ChildObj.RectTransform.sizeDelta.y);
-
-    // Rows hang down from the content; its anchoredPosition.y is the scroll offset, so offset i * RowHeight centres row i.
-    RectTransform Content
+    private float RowHeight
     {
         get
         {
-            var scroll = GetComponent<ScrollRect>();
+            return Math.Max(1f, ChildObj.RectTransform.sizeDelta.y);
+        }
+    }
+
+    /// <summary>
+    /// Rows hang down from the content; its anchoredPosition.y is the scroll offset, so offset
+    /// i * RowHeight centres row i.
+    /// </summary>
+    private RectTransform Content
+    {
+        get
+        {
+            ScrollRect scroll = GetComponent<ScrollRect>();
             if (scroll.content == null)
             {
-                var go = new GameObject("Content");
+                GameObject go = new GameObject("Content");
                 scroll.content = go.AddComponent<RectTransform>();
                 go.transform.SetParent(transform, false);
             }
@@ -54,9 +77,12 @@ public class RecyclingListView : MonoBehaviour
         }
     }
 
-    void Awake()
+    private void Awake()
     {
-        if (ChildObj != null) ChildObj.gameObject.SetActive(false);
+        if (ChildObj != null)
+        {
+            ChildObj.gameObject.SetActive(false);
+        }
     }
 
     public void ScrollToRowImmediately(int row, ScrollPosType posType)
@@ -65,6 +91,11 @@ public class RecyclingListView : MonoBehaviour
         content.anchoredPosition = new Vector2(content.anchoredPosition.x, row * RowHeight);
     }
 
-    // The row nearest the centre of the view.
-    public int SliderOverToRow() => Math.Max(0, Math.Min(rowCount - 1, (int)Math.Round(Content.anchoredPosition.y / RowHeight)));
+    /// <summary>
+    /// The row nearest the centre of the view.
+    /// </summary>
+    public int SliderOverToRow()
+    {
+        return Math.Max(0, Math.Min(rowCount - 1, (int)Math.Round(Content.anchoredPosition.y / RowHeight)));
+    }
 }

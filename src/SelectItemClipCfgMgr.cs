@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class SelectItemClipCfgMgr
 {
-    static SelectItemClipCfgMgr mInstance;
+    private static SelectItemClipCfgMgr mInstance;
     public static SelectItemClipCfgMgr Instance
     {
         get
@@ -15,7 +15,7 @@ public class SelectItemClipCfgMgr
         }
     }
 
-    Dictionary<int, SelectItemClipCfg> mDict = new Dictionary<int, SelectItemClipCfg>();
+    private Dictionary<int, SelectItemClipCfg> mDict = new Dictionary<int, SelectItemClipCfg>();
     public Dictionary<int, SelectItemClipCfg> Dict
     {
         get

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class SequenceEffectCfgMgr
 {
-    static SequenceEffectCfgMgr mInstance;
+    private static SequenceEffectCfgMgr mInstance;
     public static SequenceEffectCfgMgr Instance
     {
         get
@@ -15,7 +15,7 @@ public class SequenceEffectCfgMgr
         }
     }
 
-    Dictionary<int, SequenceEffectCfg> mDict = new Dictionary<int, SequenceEffectCfg>();
+    private Dictionary<int, SequenceEffectCfg> mDict = new Dictionary<int, SequenceEffectCfg>();
     public Dictionary<int, SequenceEffectCfg> Dict
     {
         get

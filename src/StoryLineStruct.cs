@@ -193,6 +193,7 @@ public class StoryLineStruct : MonoBehaviour {
                     // Fixed expression "1&0", a one-cell step to the right.
                     var tempoStr = 1 + "&" + 0;
                     _lineGO.GetComponent<LineObj>().Init(characterData,tempoStr,highLightlineTransform);
+                    // Dictionary.Add throws if this key is already present.
                     lineObjs.Add(pn.ID + "-" + cfg.CustomLine[0], _lineGO.GetComponent<LineObj>());//存储线，方便后续重新高亮
                     _lineGO.GetComponent<LineObj>().name = pn.ID + "-" + cfg.CustomLine[0];//给线重命名，方便后续路径查找
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class TaskCfgMgr
 {
-    static TaskCfgMgr mInstance;
+    private static TaskCfgMgr mInstance;
     public static TaskCfgMgr Instance
     {
         get
@@ -15,7 +15,7 @@ public class TaskCfgMgr
         }
     }
 
-    Dictionary<int, TaskCfg> mDict = new Dictionary<int, TaskCfg>();
+    private Dictionary<int, TaskCfg> mDict = new Dictionary<int, TaskCfg>();
     public Dictionary<int, TaskCfg> Dict
     {
         get

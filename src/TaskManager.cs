@@ -145,7 +145,10 @@ public class TaskManager : ManagerBase
 
     void ChackTask()
     {
-        if (_taskCfg == null || isShowTaskPanel) return;
+        if (_taskCfg == null || isShowTaskPanel)
+        {
+            return;
+        }
         isShowTaskPanel = true;
         UIManager.Instance.ShowUIForms("TaskPanel", _taskCfg);
     }

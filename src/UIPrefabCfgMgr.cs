@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class UIPrefabCfgMgr
 {
-    static UIPrefabCfgMgr mInstance;
+    private static UIPrefabCfgMgr mInstance;
     public static UIPrefabCfgMgr Instance
     {
         get
@@ -15,7 +15,7 @@ public class UIPrefabCfgMgr
         }
     }
 
-    Dictionary<int, UIPrefabCfg> mDict = new Dictionary<int, UIPrefabCfg>();
+    private Dictionary<int, UIPrefabCfg> mDict = new Dictionary<int, UIPrefabCfg>();
     public Dictionary<int, UIPrefabCfg> Dict
     {
         get

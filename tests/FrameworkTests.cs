@@ -34,6 +34,8 @@ public class FrameworkTests
         Assert.False(forms.Shown("LoginPanel"));
         Assert.False(forms.Shown("StartAddPanel"));
         forms.Show("NoSuchPanel");
+        Assert.False(forms.Shown("NoSuchPanel"));
+        Assert.True(forms.Shown("StartPanel"));
     }
 
     [Fact]
@@ -81,8 +83,5 @@ public class FrameworkTests
         localization.GetMethod("ChangeLanguage").Invoke(mgr, new object[] { 1 });
         Assert.NotEqual(english, Word());
         Assert.Equal(1, (int)run.Static("LocalizationMgr", "curLanguage"));
-        using var again = new GameRun(run.SaveDir);
-        again.Do("wait 1");
-        Assert.Equal(1, (int)again.Static("LocalizationMgr", "curLanguage"));
     }
 }

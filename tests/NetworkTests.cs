@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -95,12 +96,22 @@ public class NetworkTests
     }
 
     [Fact]
-    public void SteamPaidEntersMainMenu()
+    public void SteamPaidEntersMainMenuInTheLanguageOfTheCountry()
     {
-        using var run = new GameRun(configJson: Steam, beforeStart: r => r.Type("Steamworks.SteamApps").GetField("StandInSubscribed").SetValue(null, true));
-        string output = run.Do("wait 2", "click skipBtn", "wait 1", "click enterBtn", "wait 1", "show");
-        Assert.Contains("LoginPanel(Clone)", output);
-        Assert.DoesNotContain("uiText", output);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ja-JP");
+        try
+        {
+            using var run = new GameRun(configJson: Steam, beforeStart: r => r.Type("Steamworks.SteamApps").GetField("StandInSubscribed").SetValue(null, true));
+            string output = run.Do("wait 2", "click skipBtn", "wait 1", "click enterBtn", "wait 1", "show");
+            Assert.Contains("LoginPanel(Clone)", output);
+            Assert.DoesNotContain("uiText", output);
+            Assert.Contains("startTxt \"はじめから\"", output);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

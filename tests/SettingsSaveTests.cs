@@ -12,6 +12,11 @@ public class SettingsSaveTests
 
     static object Get(object o, string member) => (object)o.GetType().GetField(member, All)?.GetValue(o) ?? o.GetType().GetProperty(member, All).GetValue(o);
 
+    // A Steam start, paid by the test's own call, and the title screen's ownership check it passes to the menu.
+    static GameRun PaidSteam(string dir) => new GameRun(dir, "{\"platform\":\"Steam\",\"isSkipStartPanel\":false}", r => r.Type("Steamworks.SteamApps").GetField("StandInSubscribed").SetValue(null, true));
+
+    static readonly string[] TitleToMenu = { "wait 2", "click skipBtn", "wait 1", "click enterBtn", "wait 1" };
+
     static string Settings(GameRun run, params string[] commands)
     {
         run.Do("wait 2", "click settingBtn", "wait 0.5");
@@ -90,19 +95,19 @@ public class SettingsSaveTests
     public void SettingsAndProgressReadBackAfterRestart()
     {
         const string locked = "{\"unlockAllVideo\":false}";
-        string dir;
-        using (var run = new GameRun(configJson: locked))
+        // Progress is played: clip 101706 to its chapter end, then, resumed at 100401, its clues to the letter.
+        string dir = Directory.CreateTempSubdirectory("game-save").FullName;
+        File.WriteAllText(dir + "/SaveFile.es3", "{\"MovieClipID\":101706}");
+        using (var run = new GameRun(dir, locked))
         {
-            dir = run.SaveDir;
-            Settings(run, "drag brightnessSlider 20 0", "click languageDropdown", "click Item 0: 简体中文", "click voiceToggle", "drag musicVolumeSlider 10 0", "click backBtn", "click enterBtn", "wait 1");
-            var data = run.Static("DataManager", "Instance");
-            foreach (var (method, args) in new (string, object[])[] { ("GetItemById", new object[] { 2 }), ("UnlockPhotoAlbum", new object[] { 3 }), ("UnlockArchivesInfo", new object[] { 1, 2 }) })
-            {
-                data.GetType().GetMethod(method).Invoke(data, args);
-            }
-            var achievements = Get(run.Static("GlobalManager", "Instance"), "achievementManager");
-            achievements.GetType().GetMethod("UnlockAchievement").Invoke(achievements, new object[] { 5 });
-            run.Do("quit");
+            Settings(run, "drag brightnessSlider 20 0", "click languageDropdown", "click Item 0: 简体中文", "click voiceToggle", "drag musicVolumeSlider 10 0", "click backBtn", "click enterBtn", "wait 16", "quit");
+        }
+        var resumed = JObject.Parse(File.ReadAllText(dir + "/SaveFile.es3"));
+        resumed["MovieClipID"] = 100401;
+        File.WriteAllText(dir + "/SaveFile.es3", resumed.ToString());
+        using (var run = new GameRun(dir, locked))
+        {
+            run.Do("wait 2", "click enterBtn", "wait 9.5", "click items0/btn", "wait 11", "click items1/btn", "wait 6.8", "quit");
         }
         using (var again = new GameRun(dir, locked))
         {
@@ -111,9 +116,11 @@ public class SettingsSaveTests
             Assert.Contains("musicVolumeSlider [slider=6]", shown);
             Assert.Contains("Text \"故事线\"", shown);
             var data = again.Static("DataManager", "Instance");
-            Assert.Equal(new[] { 2, 3, 5 }, new[] { ((List<int>)Get(data, "GotItemList"))[0], ((List<int>)Get(data, "unlockPhotoAlbumList"))[0], ((List<int>)Get(data, "unlockAchievementList"))[0] });
-            Assert.Equal(new[] { false, false, true }, ((Dictionary<int, bool[]>)Get(data, "archivesInfoList"))[1][..3]);
-            Assert.Equal(400101, (int)Save(again)["MovieClipID"]);
+            Assert.Equal(new[] { 2 }, (List<int>)Get(data, "GotItemList"));
+            Assert.Equal(new[] { 1 }, (List<int>)Get(data, "unlockPhotoAlbumList"));
+            Assert.Equal(new[] { 9, 1, 5 }, (List<int>)Get(data, "unlockAchievementList"));
+            Assert.Equal(new[] { false, false, false, false, true, true }, ((Dictionary<int, bool[]>)Get(data, "archivesInfoList"))[1]);
+            Assert.Equal(100403, (int)Save(again)["MovieClipID"]);
         }
     }
 
@@ -124,8 +131,9 @@ public class SettingsSaveTests
         Directory.CreateDirectory(dir + "/steam_remote");
         File.WriteAllText(dir + "/SaveFile.es3", "{ not json");
         File.WriteAllText(dir + "/steam_remote/SaveFile.es3", "{ not json");
-        using var run = new GameRun(dir, "{\"platform\":\"Steam\"}");
+        using var run = PaidSteam(dir);
         Assert.False(File.Exists(dir + "/SaveFile.es3"));
+        run.Do(TitleToMenu);
         string output = Settings(run, "wait 61", "click subtitleToggle1");
         Assert.Contains("游戏已成功存档！", output);
         Assert.False(File.Exists(dir + "/SaveFile_Backup.es3"));
@@ -135,15 +143,15 @@ public class SettingsSaveTests
     [Fact]
     public void ResetProgressNeedsALongPressAndClearDataWipesSaveAndCloud()
     {
-        const string steam = "{\"platform\":\"Steam\"}";
-        string dir;
-        using (var run = new GameRun(configJson: steam))
+        string dir = Directory.CreateTempSubdirectory("game-save").FullName;
+        using (var run = PaidSteam(dir))
         {
-            dir = run.SaveDir;
-            run.Do("wait 2", "click enterBtn", "wait 1", "quit");
+            run.Do(TitleToMenu);
+            run.Do("click enterBtn", "wait 1", "quit");
         }
-        using var again = new GameRun(dir, steam);
-        Assert.Contains("startTxt \"Continue\"", again.Do("wait 2", "show"));
+        using var again = PaidSteam(dir);
+        again.Do(TitleToMenu);
+        Assert.Contains("startTxt \"Continue\"", again.Do("show"));
         again.Do("click resetBtn", "click confirmButton");
         Assert.True(Save(again).ContainsKey("MovieClipID"));
         string shown = again.Do("hover confirmButton", "hold Mouse0", "wait 3.2", "release Mouse0", "show");

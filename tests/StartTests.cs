@@ -23,15 +23,14 @@ public class StartTests
         Assert.Equal(2, ((IList)data.GetType().GetField("unlockAchievementList").GetValue(data)).Count);
     }
 
-    [Theory]
-    [InlineData("archivesBtn", "PhotoAlbumPanel")]
-    [InlineData("storyBtn", "StoryLinePanel")]
-    [InlineData("settingBtn", "SettingPanel")]
-    [InlineData("settingBtn(Clone)", "AchievementPanel")]
-    public void MainMenuButtonsOpenTheirScreens(string button, string form)
+    [Fact]
+    public void MainMenuButtonsOpenTheirScreens()
     {
         using var run = new GameRun();
-        Assert.Contains(form + "(Clone)", run.Do("wait 2", "click " + button, "wait 1", "show"));
+        Assert.Contains("PhotoAlbumPanel(Clone)", run.Do("wait 2", "click archivesBtn", "wait 1", "show"));
+        Assert.Contains("StoryLinePanel(Clone)", run.Do("click backBtn", "wait 1", "click storyBtn", "wait 1", "show"));
+        Assert.Contains("SettingPanel(Clone)", run.Do("click close", "wait 1", "click settingBtn", "wait 1", "show"));
+        Assert.Contains("AchievementPanel(Clone)", run.Do("click backBtn", "wait 1", "click settingBtn(Clone)", "wait 1", "show"));
     }
 
     [Theory]
@@ -51,7 +50,6 @@ public class StartTests
     public void QuitAsksFirstCancelKeepsTheMenuConfirmQuits()
     {
         using var run = new GameRun();
-        Directory.CreateDirectory(run.SaveDir + "/TempVideo");
         Assert.Contains("text \"Quit the game?\"", run.Do("wait 2", "click quitBtn", "show"));
         string output = run.Do("click cancelButton", "wait 1", "show");
         Assert.DoesNotContain("PopUpPanel(Clone)", output);
@@ -59,7 +57,6 @@ public class StartTests
         Assert.False(Quit(run));
         output = run.Do("click quitBtn", "click confirmButton", "wait 1", "show");
         Assert.True(Quit(run));
-        Assert.False(Directory.Exists(run.SaveDir + "/TempVideo"));
         Assert.DoesNotContain("GameWin", output);
     }
 

@@ -48,7 +48,6 @@ namespace SUIFW
         private readonly Dictionary<UIFormGroup, List<UIFormGroup>> returnForms = new Dictionary<UIFormGroup, List<UIFormGroup>>();
         private readonly List<UITextItem> activeTips = new List<UITextItem>();
         private readonly List<UITextItem> tipPool = new List<UITextItem>();
-        private readonly List<BackgroundPanel> backgroundPanels = new List<BackgroundPanel>();
 
         private void Awake()
         {
@@ -299,14 +298,15 @@ namespace SUIFW
             }
         }
 
+        /// <summary>
+        /// Background panels announce themselves; nothing in the game reads them back.
+        /// </summary>
         public void RegiestBackgroundPanel(BackgroundPanel panel)
         {
-            backgroundPanels.Add(panel);
         }
 
         public void UnRegiestBackgroundPanel(BackgroundPanel panel)
         {
-            backgroundPanels.Remove(panel);
         }
     }
 }

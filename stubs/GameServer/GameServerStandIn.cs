@@ -17,17 +17,16 @@ namespace GameServer
     /// POST /api/login {channel:0,data:login token} or {channel:1,data:"{Ticket:hex,Identity:id}"} → auth token.
     /// With header Authorization: auth token: GET /rank/list, GET /gift/own/get, GET /gift/record/get (actorId in
     /// query or body), POST /rank/vote {actorId,giftId,count}. Replies {"code":0,"data":…}; refusals are HTTP 401,
-    /// rule failures a non-zero code (6 unknown actor, 8 tickets short, 9 unknown gift). Lock the instance to change
-    /// the state while it runs.
+    /// rule failures a non-zero code (6 unknown actor, 8 tickets short, 9 unknown gift).
     /// </summary>
     public sealed class GameServerStandIn
     {
-        public readonly Dictionary<int, int> Votes = new Dictionary<int, int> { [1] = 120, [2] = 95, [3] = 62, [4] = 60, [5] = 40, [6] = 25 };
-        public readonly Dictionary<int, int> Contribution = new Dictionary<int, int>();
-        public readonly Dictionary<int, int> GiftPrices = new Dictionary<int, int> { [1] = 1, [2] = 5, [3] = 20 };
-        public int Tickets = 10;
         public string Url { get; private set; }
 
+        readonly Dictionary<int, int> votes = new Dictionary<int, int> { [1] = 120, [2] = 95, [3] = 62, [4] = 60, [5] = 40, [6] = 25 };
+        readonly Dictionary<int, int> contribution = new Dictionary<int, int>();
+        readonly Dictionary<int, int> giftPrices = new Dictionary<int, int> { [1] = 1, [2] = 5, [3] = 20 };
+        int tickets = 10;
         readonly HttpListener listener = new HttpListener();
         readonly HashSet<string> loginTokens = new HashSet<string>();
         readonly HashSet<string> authTokens = new HashSet<string>();
@@ -133,29 +132,29 @@ namespace GameServer
             switch (path)
             {
                 case "/rank/list":
-                    return Ok(new JArray(Votes.OrderByDescending(v => v.Value).Select(v => new JObject { ["actorId"] = v.Key, ["votes"] = v.Value })));
+                    return Ok(new JArray(votes.OrderByDescending(v => v.Value).Select(v => new JObject { ["actorId"] = v.Key, ["votes"] = v.Value })));
                 case "/gift/own/get":
-                    return Ok(new JObject { ["tickets"] = Tickets });
+                    return Ok(new JObject { ["tickets"] = tickets });
                 case "/gift/record/get":
                     return Ok(new JObject { ["actorId"] = actor, ["contribution"] = Mine(actor) });
                 case "/rank/vote":
                     int count = (int?)body["count"] ?? 0;
-                    if (!Votes.ContainsKey(actor))
+                    if (!votes.ContainsKey(actor))
                     {
                         return Fail(6, "no such actor");
                     }
-                    if (!GiftPrices.TryGetValue((int?)body["giftId"] ?? 0, out int price) || count < 1)
+                    if (!giftPrices.TryGetValue((int?)body["giftId"] ?? 0, out int price) || count < 1)
                     {
                         return Fail(9, "no such gift");
                     }
-                    if (price * count > Tickets)
+                    if (price * count > tickets)
                     {
                         return Fail(8, "not enough tickets");
                     }
-                    Tickets -= price * count;
-                    Votes[actor] += price * count;
-                    Contribution[actor] = Mine(actor) + price * count;
-                    return Ok(new JObject { ["actorId"] = actor, ["vote"] = Contribution[actor], ["votes"] = Votes[actor], ["ticket"] = Tickets });
+                    tickets -= price * count;
+                    votes[actor] += price * count;
+                    contribution[actor] = Mine(actor) + price * count;
+                    return Ok(new JObject { ["actorId"] = actor, ["vote"] = contribution[actor], ["votes"] = votes[actor], ["ticket"] = tickets });
             }
             status = 404;
             return Fail(404, "unknown path " + path);
@@ -163,7 +162,7 @@ namespace GameServer
 
         int Mine(int actor)
         {
-            return Contribution.TryGetValue(actor, out int c) ? c : 0;
+            return contribution.TryGetValue(actor, out int c) ? c : 0;
         }
 
         static bool SteamTicket(string data)

@@ -6,12 +6,9 @@ namespace Steamworks
 {
     public static class SteamRemoteStorage
     {
-        static string folder;
-
-        public static string Folder
+        static string Folder
         {
-            get { return folder ?? Application.persistentDataPath + "/steam_remote"; }
-            set { folder = value; }
+            get { return Application.persistentDataPath + "/steam_remote"; }
         }
 
         static string[] Files()

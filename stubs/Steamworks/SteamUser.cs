@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET's SteamUser, SteamApps, SteamUtils and SteamNetworking (signed-in user, ownership, region, P2P).
 // SteamApps answers unpaid: StandInSubscribed is false and only a test's own call may set it;
 // no host flag, config or environment variable sets it.
+using System.Globalization;
 using System.Security.Cryptography;
 
 namespace Steamworks
@@ -37,9 +38,11 @@ namespace Steamworks
 
     public static class SteamUtils
     {
+        // The country of the machine's current culture ("" for a culture with no country).
         public static string GetIPCountry()
         {
-            return "";
+            string culture = CultureInfo.CurrentCulture.Name;
+            return culture.Contains("-") ? new RegionInfo(culture).TwoLetterISORegionName : "";
         }
     }
 

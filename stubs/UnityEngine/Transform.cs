@@ -60,7 +60,6 @@ namespace UnityEngine
 
         internal List<Transform> Siblings() => m_Parent != null ? m_Parent.m_Children : gameObject.m_IsAsset ? null : EngineHost.s_Roots;
 
-        internal int GetSiblingIndex() => Siblings()?.IndexOf(this) ?? 0;
         internal void SetSiblingIndex(int index)
         {
             var s = Siblings();
