@@ -54,8 +54,8 @@ public class MiniGameTests
     {
         using var run = At(400201);
         run.Do("wait 4", "hover colorFillingAreaMouseChanger", "hover foot", "hold Mouse0", "wait 0.2", "release Mouse0",
-            "click resetBtn", "click OKBtn", "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "release Mouse0",
-            "click confirmBtn", "click OKBtn", "wait 1");
+            "click resetBtn", "click OKBtn", "click blackBrush", "click redBrush",
+            "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "release Mouse0", "click confirmBtn", "click OKBtn", "wait 1");
         Assert.Contains("\"95%\"", run.Do("show"));
         Assert.False(BgmPlaying(run));
         Assert.Equal(400902, Next(run));
