@@ -76,13 +76,18 @@ public class MiniGameTests
     public void GoldCatchingScoresCatchesUntilTheBomb()
     {
         using var run = At(400401);
-        Assert.Contains("\"Score:1\"", run.Do("wait 3", "show"));
-        run.Do("hold D", "wait 2", "release D", "wait 4");
-        Assert.Contains("\"00:56\"", run.Do("show"));
-        string shown = run.Do("wait 5.8", "show");
-        Assert.Contains("\"Score: 4\"", shown);
+        Assert.Contains("\"Score:1\"", run.Do("wait 2.8", "show"));
+        // One item a second falls down the lanes 0, 1, 2, 3, 2, 1, ...: move a lane between catches, into the bomb at 58 s.
+        for (int i = 0; i < 57; i++)
+        {
+            string key = i % 6 < 3 ? "D" : "A";
+            run.Do("hold " + key, "wait 0.65", "release " + key, "wait 0.31");
+        }
+        string shown = run.Do("wait 1", "show");
+        Assert.Contains("\"Score: 54\"", shown);
+        Assert.Contains("\"00:16\"", shown);
         Assert.DoesNotContain("FallObjectItem", shown);
-        Assert.Equal(400901, Next(run));
+        Assert.Equal(400902, Next(run));
     }
 
     [Fact]
