@@ -141,8 +141,10 @@ public class MiniGameTests
     public void RacingTimesOutWhenTheRivalArrivesFirst()
     {
         using var run = At(300301);
-        run.Do("wait 4", "key D", "key W");
-        Assert.Contains("\"00:08\"", run.Do("wait 6", "show"));
+        Assert.DoesNotContain("hitEffect", run.Do("wait 4", "show"));
+        string shown = run.Do("key D", "key W", "wait 6", "show");
+        Assert.Contains("\"00:08\"", shown);
+        Assert.Contains("hitEffect", shown);
         Assert.Contains("Keep trying!", run.Do("wait 70", "show"));
         Assert.False(BgmPlaying(run));
         Assert.Equal(300901, Next(run));
