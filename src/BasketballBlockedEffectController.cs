@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,12 +29,13 @@ public class BasketballBlockedEffectController : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the image's parent, not the image, so the parent must have a RectTransform. The
-    /// duration argument is not used, and the image stays visible until the next enable.
+    /// Moves the image's parent, not the image, so the parent must have a RectTransform. The image
+    /// hides again after duration seconds.
     /// </summary>
     public void ShowBlockedEffect(Vector2 ancpos,float duration=0.5f)
     {
         _blockedEffectImage.transform.parent.GetComponent<RectTransform>().anchoredPosition = (ancpos);
         _blockedEffectImage.gameObject.SetActive(true);
+        DOVirtual.DelayedCall(duration, () => { _blockedEffectImage.gameObject.SetActive(false); });
     }
 }

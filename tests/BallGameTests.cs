@@ -71,6 +71,7 @@ public class BallGameTests
         }
         WaitFor(run, () => run.Do("show").Contains("MiniGameOverPanel"));
         Assert.Contains("tip2 \"Score: 5\"", run.Do("show"));
+        Assert.False((bool)Get(mgr, "blockedEffectController._blockedEffectImage.gameObject.activeSelf"));
         run.Do("click MiniGameOverPanel(Clone)/btn", "wait 2");
         Assert.Contains("\"ID:100503\"", run.Do("show"));
         Assert.Contains(7, (List<int>)Get(run.Static("DataManager", "Instance"), "unlockAchievementList"));
