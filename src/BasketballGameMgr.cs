@@ -264,12 +264,13 @@ public class BasketballGameMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the counters before the countdown panel shows, then starts the looping idle video and
-    /// pauses the shared media player until StartCountDown resumes it.
+    /// Resets the counters and drops the last entry's state before the countdown panel shows, then
+    /// starts the looping idle video and pauses the shared media player until StartCountDown resumes it.
     /// </summary>
     private void OnMiniGameEnter(params object[] kv)
     {
         Reset();
+        _currentState = null;
         isFirst = true;
         MonoSingleton<GlobalManager>.Instance.miniGameManager.isPlaying = true;
         UIManager.Instance.ShowUIForms("TimeCountdownPanel",3);

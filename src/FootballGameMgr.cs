@@ -391,6 +391,7 @@ public class FootballGameMgr : MonoBehaviour
     void OnMiniGameEnter(params object[] kv)
     {
         Reset();
+        _currentState = null;
         // 1 selects Portugal and 2 selects Argentina. Any other value keeps the previous team and
         // its layers.
         int ballTeamType = GlobalManager.Instance.videoManager.GetBallTeamType();

@@ -16,7 +16,7 @@ public class BallGameTests
         {
             var t = o.GetType();
             while (t.GetField(m, Members) == null && t.GetProperty(m, Members) == null) t = t.BaseType;
-            o = t.GetField(m, Members)?.GetValue(o) ?? t.GetProperty(m, Members).GetValue(o);
+            o = t.GetField(m, Members) is FieldInfo f ? f.GetValue(o) : t.GetProperty(m, Members).GetValue(o);
         }
         return o;
     }
@@ -132,6 +132,9 @@ public class BallGameTests
             Assert.Equal(shot.Goals, (int)Get(mgr, "ShootInCount"));
             run.Do("key Space");
         }
+        // Back, Yes and in again from the story map: a Space in the countdown plays no shot left from the last entry.
+        run.Do("click backBtn", "click yesBtn", "wait 1", "click 300201/btn", "wait 12", "click closeBtn", "wait 0.5", "key Space");
+        Assert.Null(State(mgr));
     }
 
     [Fact]
@@ -153,5 +156,8 @@ public class BallGameTests
         Assert.DoesNotContain("GameWin", show);
         var character = ((IDictionary)Get(Get(run.Static("GlobalManager", "Instance"), "videoManager"), "characterDataDic"))[1];
         Assert.Equal(0, (int)Get(((IDictionary)Get(character, "UnlockedInfoDic"))[100501], "miniGameId"));
+        // Entering again from the story map: a click in the countdown plays no shot left from the last entry.
+        run.Do("click 100501/btn", "wait 12", "click closeBtn", "wait 0.5", "key Mouse0", "wait 5");
+        Assert.Contains("remainCount \"10\"", run.Do("show"));
     }
 }
