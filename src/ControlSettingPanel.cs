@@ -162,13 +162,18 @@ public class ControlSettingPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// 重置全部
+    /// 重置全部. The saved bindings of both lists are dropped, so a list whose rows have not
+    /// registered yet shows its starting keys when first shown.
     /// </summary>
     void ResetAllBindings()
     {
         foreach (var kv in startKeys)
         {
             kv.Key.SetKeyBinding(kv.Value);
+        }
+        foreach (InputMode mode in Enum.GetValues(typeof(InputMode)))
+        {
+            ES3.DeleteKey("KeyBindings" + mode);
         }
         SaveKeyBindings();
         Debug.Log("恢复默认");

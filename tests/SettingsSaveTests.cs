@@ -74,7 +74,9 @@ public class SettingsSaveTests
         using (var run = new GameRun())
         {
             dir = run.SaveDir;
-            Settings(run, "click controllerToggle", "click PlayPause/KeySettingButton", "key P", "quit");
+            string bound = Settings(run, "click controllerToggle", "click PlayPause/KeySettingButton", "key P",
+                "click inputModeDropdown", "click Item 1: Gamepad", "click gamepadBindingView/Skip/KeySettingButton", "key G", "show", "quit");
+            Assert.Contains("KeySettingText \"G\"", bound);
         }
         using (var run = new GameRun(dir))
         {
@@ -83,6 +85,8 @@ public class SettingsSaveTests
             shown = run.Do("click resetAllBtn", "show");
             Assert.Contains("KeySettingText \"Space\"", shown);
             Assert.Equal(32, (int)Save(run)["KeyBindingsKeyboardAndMouse"][0]["Key"]);
+            // The gamepad list, not shown since the restart, is reset as well.
+            Assert.DoesNotContain("KeySettingText \"G\"", run.Do("click inputModeDropdown", "click Item 1: Gamepad", "show"));
         }
     }
 
