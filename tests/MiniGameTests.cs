@@ -54,8 +54,8 @@ public class MiniGameTests
     {
         using var run = At(400201);
         run.Do("wait 4", "hover colorFillingAreaMouseChanger", "hover foot", "hold Mouse0", "wait 0.2", "release Mouse0",
-            "click resetBtn", "click OKBtn", "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "release Mouse0",
-            "click confirmBtn", "click OKBtn", "wait 1");
+            "click resetBtn", "click OKBtn", "click blackBrush", "click redBrush",
+            "hover colorFillingAreaMouseChanger", "hold Mouse0", "wait 0.2", "release Mouse0", "click confirmBtn", "click OKBtn", "wait 1");
         Assert.Contains("\"95%\"", run.Do("show"));
         Assert.False(BgmPlaying(run));
         Assert.Equal(400902, Next(run));
@@ -76,13 +76,18 @@ public class MiniGameTests
     public void GoldCatchingScoresCatchesUntilTheBomb()
     {
         using var run = At(400401);
-        Assert.Contains("\"Score:1\"", run.Do("wait 3", "show"));
-        run.Do("hold D", "wait 2", "release D", "wait 4");
-        Assert.Contains("\"00:56\"", run.Do("show"));
-        string shown = run.Do("wait 5.8", "show");
-        Assert.Contains("\"Score: 4\"", shown);
+        Assert.Contains("\"Score:1\"", run.Do("wait 2.8", "show"));
+        // One item a second falls down the lanes 0, 1, 2, 3, 2, 1, ...: move a lane between catches, into the bomb at 58 s.
+        for (int i = 0; i < 57; i++)
+        {
+            string key = i % 6 < 3 ? "D" : "A";
+            run.Do("hold " + key, "wait 0.65", "release " + key, "wait 0.31");
+        }
+        string shown = run.Do("wait 1", "show");
+        Assert.Contains("\"Score: 54\"", shown);
+        Assert.Contains("\"00:16\"", shown);
         Assert.DoesNotContain("FallObjectItem", shown);
-        Assert.Equal(400901, Next(run));
+        Assert.Equal(400902, Next(run));
     }
 
     [Fact]
@@ -136,8 +141,10 @@ public class MiniGameTests
     public void RacingTimesOutWhenTheRivalArrivesFirst()
     {
         using var run = At(300301);
-        run.Do("wait 4", "key D", "key W");
-        Assert.Contains("\"00:08\"", run.Do("wait 6", "show"));
+        Assert.DoesNotContain("hitEffect", run.Do("wait 4", "show"));
+        string shown = run.Do("key D", "key W", "wait 6", "show");
+        Assert.Contains("\"00:08\"", shown);
+        Assert.Contains("hitEffect", shown);
         Assert.Contains("Keep trying!", run.Do("wait 70", "show"));
         Assert.False(BgmPlaying(run));
         Assert.Equal(300901, Next(run));
