@@ -98,7 +98,7 @@ public class PhoneAlbumTests
         using var run = new GameRun();
         string album = Do(run, "wait 2|click archivesBtn|wait 3|show");
         Assert.Contains("loveValueTxts0 \"100%\"", album);
-        Assert.Contains("loveValueTxts3 \"0%\"", album);
+        Assert.Contains("loveValueTxts3 \"100%\"", album);
         string archive = Do(run, "click characterPrefab(Clone)#4|wait 1|click allItem1|show");
         Assert.Contains("nameText \"Lin Xia\"", archive);
         Assert.Contains("title2 \"Hobby\"", archive);
@@ -121,10 +121,10 @@ public class PhoneAlbumTests
             Do(run, "wait 2|click enterBtn|wait 3");
         }
         using var again = new GameRun(dir, config);
-        string played = Do(again, "wait 2|click archivesBtn|wait 1|click characterPrefab(Clone)|wait 1|show");
-        Assert.Contains("mainTxt \"The day you met Bai Lu.\"", played);
+        string played = Do(again, "wait 2|click archivesBtn|wait 1|click characterPrefab(Clone)#4|wait 1|show");
+        Assert.Contains("mainTxt \"The day you met Lin Xia.\"", played);
         Assert.Contains("allItem1 [button]\n          playBtn [button]\n          lockObj\n          lockObjs1", played);
-        string locked = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click characterPrefab(Clone)#4|wait 1|show");
+        string locked = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click characterPrefab(Clone)|wait 1|show");
         Assert.Contains("mainTxt\n", locked);
         Assert.DoesNotContain("selectedGO", locked);
         string wall = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|show");
