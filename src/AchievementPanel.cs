@@ -131,6 +131,7 @@ public class AchievementPanel : BaseUIForms
 		// Each toggle covers a two-page spread, so book page 5 selects toggle 2.
 		int num = (int)kv[0] / 2;
 		pageCtrlToggles[num].isOn = true;
+		RefreshAchievementDisplay();
 		CheckButtonInteractable();
 	}
 

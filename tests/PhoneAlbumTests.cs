@@ -150,8 +150,15 @@ public class PhoneAlbumTests
         Assert.True(((dynamic)Get(run, "BigCardContainer/BigCard(Clone)#16", "UnityEngine.Transform", "localScale")).x > 1.3f);
         string turned = Do(run, "click rightBtn|wait 1|show");
         Assert.Contains("pageCtrlToggles1 [toggle:on]", turned);
-        string back = Do(run, "click PageToggle_4|wait 1|click leftBtn|wait 1|show");
-        Assert.Contains("pageCtrlToggles3 [toggle:on]", back);
+        Assert.Equal(0.25f, Get(run, "BigCardContainer/BigCard(Clone)#6", "UnityEngine.CanvasGroup", "alpha"));
+        string dragged = Do(run, "drag book 400 0|wait 1|show");
+        Assert.Contains("pageCtrlToggles0 [toggle:on]", dragged);
+        Assert.Equal(1f, Get(run, "BigCardContainer/BigCard(Clone)#6", "UnityEngine.CanvasGroup", "alpha"));
+        string last = Do(run, "click rightBtn|wait 1|click rightBtn|wait 1|click rightBtn|wait 1|click rightBtn|wait 1|show");
+        Assert.Contains("PageToggle_4 [toggle:on]", last);
+        Assert.Contains("numberText \"NO.69\"", last);
+        string back = Do(run, "click pageCtrlToggles3|wait 1|click leftBtn|wait 1|show");
+        Assert.Contains("pageCtrlToggles2 [toggle:on]", back);
     }
 
     [Fact]
