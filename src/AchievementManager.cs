@@ -98,7 +98,8 @@ public class AchievementManager : ManagerBase
 
     public async Task OnAchievementSuccessAsync(int id)
     {
-        if (!DataManager.Instance.unlockAchievementList.Contains(id))
+        bool isFirstUnlock = !DataManager.Instance.unlockAchievementList.Contains(id);
+        if (isFirstUnlock)
         {
             DataManager.Instance.unlockAchievementList.Add(id);
         }
@@ -116,6 +117,11 @@ public class AchievementManager : ManagerBase
         if (!DataManager.Instance.getAchievementTime.ContainsKey(id))
         {
             DataManager.Instance.getAchievementTime.Add(id, string.Format("{0}.{1:D2}.{2:D2}", currentDateTime.Year, currentDateTime.Month, currentDateTime.Day));
+        }
+        // The tip shows once, on the first unlock, after the date it displays is kept.
+        if (isFirstUnlock)
+        {
+            SUIFW.UIManager.Instance.ShowUIForms("AchievementTipPanel", id);
         }
         // Eight achievements per page, ids starting at 1: id 8 gives page 1, id 9 gives page 2.
         int pageIndex = (id - 1)/8 + 1;

@@ -8,7 +8,7 @@ public class NetworkTests
     // Start → story → Escape opens the phone → its rank button opens the ranking.
     static string OpenRanking(GameRun run)
     {
-        return run.Do("wait 2", "click enterBtn", "wait 6", "key Escape", "wait 1", "click mainContent/rankBtn", "wait 1", "show");
+        return run.Do("wait 2", "click enterBtn", "wait 7.5", "key Escape", "wait 1", "click mainContent/rankBtn", "wait 1", "show");
     }
 
     [Fact]

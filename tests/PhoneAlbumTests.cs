@@ -24,7 +24,7 @@ public class PhoneAlbumTests
     public void EscapeOpensPhoneWithAddressBookContactsAndMemo()
     {
         using var run = new GameRun();
-        string main = Do(run, "wait 2|click enterBtn|wait 6|key Escape|wait 1|show");
+        string main = Do(run, "wait 2|click enterBtn|wait 7.5|key Escape|wait 1|show");
         Assert.Contains("addressbookBtn [button]", main);
         Assert.Contains("memorandumBtn [button]", main);
         string book = Do(run, "click addressbookBtn|wait 1|show");
@@ -74,7 +74,7 @@ public class PhoneAlbumTests
     [Fact]
     public void MomentLikeAndReplyAreSavedAndShownAfterRestart()
     {
-        const string feed = "wait 2|click enterBtn|wait 6|key Escape|wait 1|click addressbookBtn|wait 1|click AddressbookItem(Clone)#2|wait 1|hold Mouse0|wait 0.1|release Mouse0|wait 1|click openMonentBtn|wait 1";
+        const string feed = "wait 2|click enterBtn|wait 7.5|key Escape|wait 1|click addressbookBtn|wait 1|click AddressbookItem(Clone)#2|wait 1|hold Mouse0|wait 0.1|release Mouse0|wait 1|click openMonentBtn|wait 1";
         string dir;
         using (var run = new GameRun())
         {
@@ -136,12 +136,13 @@ public class PhoneAlbumTests
     public void ClipAchievementIsSavedWithDateAndBookShowsItLockedOnesDimmed()
     {
         using var run = new GameRun();
-        Do(run, "wait 2|click storyBtn|wait 1|click CardObj(Clone)|wait 2|click 100101/btn|wait 4");
+        string tip = Do(run, "wait 2|click storyBtn|wait 1|click CardObj(Clone)|wait 2|click 100101/btn|wait 4|show");
         var save = Save(run);
         Assert.Equal("[6]", Value(save, "UnlockAchievementList"));
         string date = DateTime.Now.ToString("yyyy.MM.dd");
+        Assert.Contains($"AchievementTipPanel(Clone)\n        item\n          nameText \"First Day\"\n          timeText \"{date}\"\n          numberText \"NO.6\"", tip);
         Assert.Contains(date, Value(save, "GetAchievementTime"));
-        string book = Do(run, "key Escape|wait 1|click mainContent/settingBtn(Clone)|wait 1|show");
+        string book = Do(run, "wait 3.2|key Escape|wait 1|click mainContent/settingBtn(Clone)|wait 1|show");
         Assert.Contains($"timeText \"{date}\"\n            numberText \"NO.6\"", book);
         Assert.Contains("pageCtrlToggles0 [toggle:on]", book);
         Assert.Equal(1f, Get(run, "AchievementPanel(Clone)/book", "UnityEngine.CanvasGroup", "alpha"));
