@@ -103,11 +103,15 @@ public class PhoneAlbumTests
         Assert.Contains("nameText \"Lin Xia\"", archive);
         Assert.Contains("title2 \"Hobby\"", archive);
         Assert.Contains("allItem1 [button]\n          selectedGO", archive);
-        string video = Do(run, "click allItem0/playBtn|wait 1|click videoPanel/forwardBtn|click videoPanel/playBtn|wait 1|show");
-        Assert.Contains("videoPanel\n          playIcon", video);
+        Do(run, "click allItem0/playBtn|wait 1|hover ProgressSlider|hold Mouse0|wait 0.1|release Mouse0|wait 0.1");
+        Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
+        string video = Do(run, "click videoPanel/forwardBtn|click videoPanel/playBtn|wait 1|show");
+        Assert.Contains("videoPanel\n          VideoMask\n          playIcon", video);
         string wall = Do(run, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|click item2/playBtn|wait 1|show");
         Assert.Contains("unlockCountText \"3/3\"", wall);
         Assert.Contains("PhotoAlbumDetailPanel(Clone)\n        backBtn [button]\n        displayUGUI\n        videoPanel", wall);
+        Do(run, "hover ProgressSlider|hold Mouse0|wait 0.1|release Mouse0|wait 0.1");
+        Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
     }
 
     [Fact]
