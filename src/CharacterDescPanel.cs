@@ -347,8 +347,9 @@ public class CharacterDescPanel : BaseUIForms
                 }
             }
             // Centres picture idx by shifting the container half a width plus idx widths left.
-            // Example: width 800, idx 2 gives x = -2000.
-            pictureContainer.DOLocalMoveX((-0.5f - idx) * picturePrefab.GetComponent<RectTransform>().sizeDelta.x, isAnimator ? 1 : 0);
+            // Example: width 800, idx 2 gives x = -2000. Unscaled, as the phone that opens the
+            // ranking pauses the game.
+            pictureContainer.DOLocalMoveX((-0.5f - idx) * picturePrefab.GetComponent<RectTransform>().sizeDelta.x, isAnimator ? 1 : 0).SetUpdate(true);
         }
     }
 

@@ -49,11 +49,22 @@ public class NetworkTests
     {
         using var run = new GameRun();
         OpenRanking(run);
-        string output = run.Do("click top/4/btn", "wait 1", "click GiftItem(Clone)", "click giftNumAdd", "click giftNumAdd",
-            "click giveBtn", "wait 1", "show");
-        Assert.Matches("NO.3\"\\s+popValue \"63\"[\\s\\S]*NO.4\"\\s+popValue \"62\"\\s+achievementCoinCount \"7\"", output);
+        run.Do("click top/4/btn", "wait 1", "click GiftItem(Clone)");
+        for (int i = 0; i < 9; i++)
+        {
+            run.Do("click giftNumAdd");
+        }
+        string output = run.Do("click giveBtn", "wait 1", "show");
+        Assert.Matches("NO.3\"\\s+popValue \"70\"[\\s\\S]*NO.4\"\\s+popValue \"62\"\\s+achievementCoinCount \"0\"", output);
         output = run.Do("click top/3/btn", "wait 1", "show");
-        Assert.Matches("popularityRank \"3\"\\s+popularityValue \"63\"[\\s\\S]*myPopularityValue \"3\"", output);
+        Assert.Matches("popularityRank \"3\"\\s+popularityValue \"70\"\\s+levelText \"\\(Lv.1\\)\"\\s+myPopularityValue \"10\"", output);
+        // Lv.1 unlocks the second picture and shows it; its button switches back to it.
+        dynamic pictures = run.Type("UnityEngine.EngineHost").GetMethod("FindPath").Invoke(null, new object[] { "pictureContainer" });
+        Assert.Equal(-150f, (float)pictures.transform.localPosition.x);
+        Assert.Contains("uiText \"Not unlocked yet\"", run.Do("click switchBtnContainer/2", "click switchBtnContainer/0", "wait 1.5", "show"));
+        Assert.Equal(-50f, (float)pictures.transform.localPosition.x);
+        run.Do("click switchBtnContainer/1", "wait 1.5");
+        Assert.Equal(-150f, (float)pictures.transform.localPosition.x);
     }
 
     [Fact]
