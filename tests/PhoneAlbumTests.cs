@@ -24,7 +24,7 @@ public class PhoneAlbumTests
     public void EscapeOpensPhoneWithAddressBookContactsAndMemo()
     {
         using var run = new GameRun();
-        string main = Do(run, "wait 2|click enterBtn|wait 6|key Escape|wait 1|show");
+        string main = Do(run, "wait 2|click enterBtn|wait 7.5|key Escape|wait 1|show");
         Assert.Contains("addressbookBtn [button]", main);
         Assert.Contains("memorandumBtn [button]", main);
         string book = Do(run, "click addressbookBtn|wait 1|show");
@@ -74,7 +74,7 @@ public class PhoneAlbumTests
     [Fact]
     public void MomentLikeAndReplyAreSavedAndShownAfterRestart()
     {
-        const string feed = "wait 2|click enterBtn|wait 6|key Escape|wait 1|click addressbookBtn|wait 1|click AddressbookItem(Clone)#2|wait 1|hold Mouse0|wait 0.1|release Mouse0|wait 1|click openMonentBtn|wait 1";
+        const string feed = "wait 2|click enterBtn|wait 7.5|key Escape|wait 1|click addressbookBtn|wait 1|click AddressbookItem(Clone)#2|wait 1|hold Mouse0|wait 0.1|release Mouse0|wait 1|click openMonentBtn|wait 1";
         string dir;
         using (var run = new GameRun())
         {
@@ -98,16 +98,20 @@ public class PhoneAlbumTests
         using var run = new GameRun();
         string album = Do(run, "wait 2|click archivesBtn|wait 3|show");
         Assert.Contains("loveValueTxts0 \"100%\"", album);
-        Assert.Contains("loveValueTxts3 \"0%\"", album);
+        Assert.Contains("loveValueTxts3 \"100%\"", album);
         string archive = Do(run, "click characterPrefab(Clone)#4|wait 1|click allItem1|show");
         Assert.Contains("nameText \"Lin Xia\"", archive);
         Assert.Contains("title2 \"Hobby\"", archive);
         Assert.Contains("allItem1 [button]\n          selectedGO", archive);
-        string video = Do(run, "click allItem0/playBtn|wait 1|click videoPanel/forwardBtn|click videoPanel/playBtn|wait 1|show");
-        Assert.Contains("videoPanel\n          playIcon", video);
+        Do(run, "click allItem0/playBtn|wait 1|hover ProgressSlider|hold Mouse0|wait 0.1|release Mouse0|wait 0.1");
+        Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
+        string video = Do(run, "click videoPanel/forwardBtn|click videoPanel/playBtn|wait 1|show");
+        Assert.Contains("videoPanel\n          VideoMask\n          playIcon", video);
         string wall = Do(run, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|click item2/playBtn|wait 1|show");
         Assert.Contains("unlockCountText \"3/3\"", wall);
         Assert.Contains("PhotoAlbumDetailPanel(Clone)\n        backBtn [button]\n        displayUGUI\n        videoPanel", wall);
+        Do(run, "hover ProgressSlider|hold Mouse0|wait 0.1|release Mouse0|wait 0.1");
+        Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
     }
 
     [Fact]
@@ -121,10 +125,10 @@ public class PhoneAlbumTests
             Do(run, "wait 2|click enterBtn|wait 3");
         }
         using var again = new GameRun(dir, config);
-        string played = Do(again, "wait 2|click archivesBtn|wait 1|click characterPrefab(Clone)|wait 1|show");
-        Assert.Contains("mainTxt \"The day you met Bai Lu.\"", played);
+        string played = Do(again, "wait 2|click archivesBtn|wait 1|click characterPrefab(Clone)#4|wait 1|show");
+        Assert.Contains("mainTxt \"The day you met Lin Xia.\"", played);
         Assert.Contains("allItem1 [button]\n          playBtn [button]\n          lockObj\n          lockObjs1", played);
-        string locked = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click characterPrefab(Clone)#4|wait 1|show");
+        string locked = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click characterPrefab(Clone)|wait 1|show");
         Assert.Contains("mainTxt\n", locked);
         Assert.DoesNotContain("selectedGO", locked);
         string wall = Do(again, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|show");
@@ -136,12 +140,13 @@ public class PhoneAlbumTests
     public void ClipAchievementIsSavedWithDateAndBookShowsItLockedOnesDimmed()
     {
         using var run = new GameRun();
-        Do(run, "wait 2|click storyBtn|wait 1|click CardObj(Clone)|wait 2|click 100101/btn|wait 4");
+        string tip = Do(run, "wait 2|click storyBtn|wait 1|click CardObj(Clone)|wait 2|click 100101/btn|wait 4|show");
         var save = Save(run);
         Assert.Equal("[6]", Value(save, "UnlockAchievementList"));
         string date = DateTime.Now.ToString("yyyy.MM.dd");
+        Assert.Contains($"AchievementTipPanel(Clone)\n        item\n          nameText \"First Day\"\n          timeText \"{date}\"\n          numberText \"NO.6\"", tip);
         Assert.Contains(date, Value(save, "GetAchievementTime"));
-        string book = Do(run, "key Escape|wait 1|click mainContent/settingBtn(Clone)|wait 1|show");
+        string book = Do(run, "wait 3.2|key Escape|wait 1|click mainContent/settingBtn(Clone)|wait 1|show");
         Assert.Contains($"timeText \"{date}\"\n            numberText \"NO.6\"", book);
         Assert.Contains("pageCtrlToggles0 [toggle:on]", book);
         Assert.Equal(1f, Get(run, "AchievementPanel(Clone)/book", "UnityEngine.CanvasGroup", "alpha"));
@@ -150,8 +155,15 @@ public class PhoneAlbumTests
         Assert.True(((dynamic)Get(run, "BigCardContainer/BigCard(Clone)#16", "UnityEngine.Transform", "localScale")).x > 1.3f);
         string turned = Do(run, "click rightBtn|wait 1|show");
         Assert.Contains("pageCtrlToggles1 [toggle:on]", turned);
-        string back = Do(run, "click PageToggle_4|wait 1|click leftBtn|wait 1|show");
-        Assert.Contains("pageCtrlToggles3 [toggle:on]", back);
+        Assert.Equal(0.25f, Get(run, "BigCardContainer/BigCard(Clone)#6", "UnityEngine.CanvasGroup", "alpha"));
+        string dragged = Do(run, "drag book 400 0|wait 1|show");
+        Assert.Contains("pageCtrlToggles0 [toggle:on]", dragged);
+        Assert.Equal(1f, Get(run, "BigCardContainer/BigCard(Clone)#6", "UnityEngine.CanvasGroup", "alpha"));
+        string last = Do(run, "click rightBtn|wait 1|click rightBtn|wait 1|click rightBtn|wait 1|click rightBtn|wait 1|show");
+        Assert.Contains("PageToggle_4 [toggle:on]", last);
+        Assert.Contains("numberText \"NO.69\"", last);
+        string back = Do(run, "click pageCtrlToggles3|wait 1|click leftBtn|wait 1|show");
+        Assert.Contains("pageCtrlToggles2 [toggle:on]", back);
     }
 
     [Fact]
