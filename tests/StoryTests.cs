@@ -220,7 +220,7 @@ public class StoryTests
     public void Escape_OpensAndClosesPhoneUnlessClipOpensIt()
     {
         using var run = new GameRun();
-        Node(run, 1, 100101);
+        Node(run, 1, 100101, 7.5f);
         Assert.Contains("PhoneViewPanel", run.Do("key Escape", "wait 0.5", "show"));
         Assert.DoesNotContain("PhoneViewPanel", run.Do("key Escape", "wait 0.5", "show"));
         run.Do("click close", "wait 1", "click 100301/btn", "wait 4");
