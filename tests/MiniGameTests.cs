@@ -141,10 +141,14 @@ public class MiniGameTests
     public void RacingTimesOutWhenTheRivalArrivesFirst()
     {
         using var run = At(300301);
-        Assert.DoesNotContain("hitEffect", run.Do("wait 4", "show"));
-        string shown = run.Do("key D", "key W", "wait 6", "show");
-        Assert.Contains("\"00:08\"", shown);
-        Assert.Contains("hitEffect", shown);
+        string countdown = run.Do("wait 4", "show");
+        Assert.DoesNotContain("hitEffect", countdown);
+        Assert.DoesNotContain("accelerateEffect", countdown);
+        Assert.DoesNotContain("decelerateEffect", countdown);
+        string hit = run.Do("key D", "key W", "wait 3", "show");
+        Assert.Contains("hitEffect", hit);
+        Assert.Contains("decelerateEffect", hit);
+        Assert.Contains("\"00:08\"", run.Do("wait 3", "show"));
         Assert.Contains("Keep trying!", run.Do("wait 70", "show"));
         Assert.False(BgmPlaying(run));
         Assert.Equal(300901, Next(run));
@@ -154,7 +158,8 @@ public class MiniGameTests
     public void RacingInTheLeftLaneCollectsBoostsAndWins()
     {
         using var run = At(300301);
-        Assert.Contains("Great job!", run.Do("wait 3.5", "key A", "wait 80", "show"));
+        Assert.Contains("accelerateEffect", run.Do("wait 3.5", "key A", "wait 6", "show"));
+        Assert.Contains("Great job!", run.Do("wait 74", "show"));
         Assert.Equal(300902, Next(run));
     }
 }

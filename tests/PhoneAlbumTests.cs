@@ -162,8 +162,9 @@ public class PhoneAlbumTests
         string last = Do(run, "click rightBtn|wait 1|click rightBtn|wait 1|click rightBtn|wait 1|click rightBtn|wait 1|show");
         Assert.Contains("PageToggle_4 [toggle:on]", last);
         Assert.Contains("numberText \"NO.69\"", last);
-        string back = Do(run, "click pageCtrlToggles3|wait 1|click leftBtn|wait 1|show");
-        Assert.Contains("pageCtrlToggles2 [toggle:on]", back);
+        Assert.Contains("rightBtn [button] [off]", last);
+        Assert.Contains("pageCtrlToggles3 [toggle:on]", Do(run, "drag book 400 0|wait 1|show"));
+        Assert.Contains("pageCtrlToggles0 [toggle:on]", Do(run, "click pageCtrlToggles1|wait 1|click leftBtn|wait 1|show"));
     }
 
     [Fact]
