@@ -72,11 +72,11 @@ public class BasketballGamePanel : SUIFW.BaseUIForms
     }
 
     /// <summary>
-    /// Opens the game-over panel with the score and this panel's name; this does not change
-    /// finalScore.
+    /// Keeps the score as finalScore and opens the game-over panel with it and this panel's name.
     /// </summary>
     public void SetScore(int score)
     {
+        finalScore = score;
         SUIFW.UIManager.Instance.ShowUIForms("MiniGameOverPanel",score,"BasketballGamePanel");
     }
 

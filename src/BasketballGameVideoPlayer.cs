@@ -93,7 +93,7 @@ public class BasketballGameVideoPlayer : MonoBehaviour
         var dis = isUseFirstUgui ? displayUGUI : displayUGUI1;
 
 
-        MediaPlayerManager.Instance.PlayVideo(path, dis, false, 0, MediaPlayerShowType.Fixed,
+        MediaPlayerManager.Instance.PlayVideo(path, dis, isLoop, 0, MediaPlayerShowType.Fixed,
             TransitionType.Fade, 0.01f);
         isUseFirstUgui = !isUseFirstUgui;
 

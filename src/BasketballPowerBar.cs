@@ -125,6 +125,7 @@ public class BasketballPowerBar : MonoBehaviour
     /// </summary>
     public void StopAndCheckPerfect(Action<bool> callback)
     {
+        isMoving = false;
         // 获取箭头的位置和完美槽的位置
         float arrowY = arrow.anchoredPosition.y;
         // The zone is measured upward from its anchored position, so the check assumes
