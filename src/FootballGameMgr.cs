@@ -453,15 +453,15 @@ public class FootballGameMgr : MonoBehaviour
 
     /// <summary>
     /// The order of the checks sets priority where areas overlap: goalkeeper beats wall, wall beats
-    /// perfect, perfect beats normal. A point in none of them is a Miss. Areas turned off with
-    /// SetActive are still tested.
+    /// perfect, perfect beats normal. A point in none of them is a Miss. The wall area counts only
+    /// while it is active, i.e. while the level has an obstacle.
     /// </summary>
     public ShootAreaResult GetShootResultViaShootTarget()
     {
         var shootTargetPos = shootTarget.position;
         if (RectTransformUtility.RectangleContainsScreenPoint(goalkeeperArea, shootTargetPos))
             return ShootAreaResult.Goalkeeper;
-        if (RectTransformUtility.RectangleContainsScreenPoint(wallArea, shootTargetPos)) return ShootAreaResult.Wall;
+        if (wallArea.gameObject.activeSelf && RectTransformUtility.RectangleContainsScreenPoint(wallArea, shootTargetPos)) return ShootAreaResult.Wall;
         if (RectTransformUtility.RectangleContainsScreenPoint(perfectArea, shootTargetPos)) return ShootAreaResult.Perfect;
         if (RectTransformUtility.RectangleContainsScreenPoint(normalArea, shootTargetPos)) return ShootAreaResult.Normal;
         return ShootAreaResult.Miss;

@@ -26,12 +26,13 @@ public class FootballGameResetState : FootBallStatesBase
 
     /// <summary>
     /// Picks a random level other than the current one by retrying. With only one level, or all
-    /// levels sharing the current name, this recursion never ends.
+    /// levels sharing the current name, the first pick is kept.
     /// </summary>
     private int ChooseLevelIndex (string curLevelName)
     {
         int index = Random.Range(0, footballGameMgr.levelInfo.Length);
-        if (footballGameMgr.levelInfo[index].name == curLevelName)
+        if (footballGameMgr.levelInfo[index].name == curLevelName &&
+            System.Array.Exists(footballGameMgr.levelInfo, level => level.name != curLevelName))
         {
             return ChooseLevelIndex(curLevelName);
         }

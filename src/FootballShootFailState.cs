@@ -58,7 +58,6 @@ public class FootballShootFailState : FootBallStatesBase
     //完全不击中冰淇淋,球飞到一边、飞走
     private void ShootEmpty()
     {
-        var sequence = footballGameMgr.ShootFootball();
         // Above GoalMaxY the ball is sent over the bar instead of falling beside the goal; that
         // path builds its own sequence.
         if (footballGameMgr.ShootTarget.position.y > footballGameMgr.GoalMaxY)
@@ -66,6 +65,7 @@ public class FootballShootFailState : FootBallStatesBase
             ShootMissStrengthTooHigh();
             return;
         }
+        var sequence = footballGameMgr.ShootFootball();
         footballGameMgr.AddFallFootballAfterMiss(sequence, footballGameMgr.shootTime);
         sequence.AppendCallback(OnShootFinish);
     }

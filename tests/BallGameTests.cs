@@ -138,6 +138,24 @@ public class BallGameTests
     }
 
     [Fact]
+    public void FootballLevelWithoutObstacleHasNoWallAndAOneLevelListKeepsIt()
+    {
+        using var run = FromClip(300201, "FootballGameMgr", out object mgr);
+        var levels = (Array)Get(mgr, "levelInfo");
+        var noObstacle = Array.CreateInstance(levels.GetType().GetElementType(), 1);
+        noObstacle.SetValue(levels.GetValue(1), 0);
+        mgr.GetType().GetField("levelInfo").SetValue(mgr, noObstacle);
+        Kick(run, mgr, Mouse(Get(mgr, "normalArea"), 180, 500), "key Space", Perfect);
+        run.Do("key Space");
+        // Where the hidden wall area lies, the shot is judged by the goal's areas.
+        Kick(run, mgr, Mouse(Get(mgr, "wallArea"), 90, 60), "key Space", Perfect);
+        Assert.Equal("Normal", Get(mgr, "shootAreaResult").ToString());
+        run.Do("key Space");
+        WaitFor(run, () => State(mgr) == "FootballShootAreaChooseState");
+        Assert.Same(levels.GetValue(1), Get(mgr, "curLevelInfo"));
+    }
+
+    [Fact]
     public void BackPausesPlayNoResumesAndYesOpensTheStoryMapWithNoResult()
     {
         using var run = FromClip(100501, "BasketballGameMgr", out object mgr);
@@ -156,8 +174,12 @@ public class BallGameTests
         Assert.DoesNotContain("GameWin", show);
         var character = ((IDictionary)Get(Get(run.Static("GlobalManager", "Instance"), "videoManager"), "characterDataDic"))[1];
         Assert.Equal(0, (int)Get(((IDictionary)Get(character, "UnlockedInfoDic"))[100501], "miniGameId"));
-        // Entering again from the story map: a click in the countdown plays no shot left from the last entry.
-        run.Do("click 100501/btn", "wait 12", "click closeBtn", "wait 0.5", "key Mouse0", "wait 5");
+        // Entering again from the story map: the idle clip loops, and a click in the countdown plays no shot left from the last entry.
+        run.Do("click 100501/btn", "wait 12", "click closeBtn", "wait 0.5");
+        object idle = Get(run.Static("MediaPlayerManager", "Instance"), "MainMediaPlayer");
+        Assert.EndsWith("normal.mp4", (string)Get(idle, "MediaPath.Path"));
+        Assert.True((bool)Get(idle, "Loop"));
+        run.Do("key Mouse0", "wait 5");
         Assert.Contains("remainCount \"10\"", run.Do("show"));
     }
 }
