@@ -20,7 +20,7 @@ public class CloundSaveManager : ManagerBase
 
     /// <summary>
     /// Restores the save from Steam Cloud into persistentDataPath; an empty or missing cloud file
-    /// deletes the local save.
+    /// deletes the local save, a failed read keeps it.
     /// </summary>
     public void LoadFromSteamCloud(string fileName)
     {
@@ -63,7 +63,6 @@ public class CloundSaveManager : ManagerBase
         else
         {
             Debug.Log("Failed to load data from Steam Cloud.");
-            DeleteLocalData();
         }
     }
 

@@ -33,8 +33,8 @@ public class GameInit : SUIFW.BaseUIForms
 
     void OnClearData(object[] kv)
     {
-        // Quitting still triggers OnApplicationQuit below, so its save and cleanup run after this
-        // wipe.
+        // Quitting still triggers OnApplicationQuit below; isClearData keeps its cloud save from
+        // writing the wiped data back, and its cleanup runs after this wipe.
         GlobalManager.Instance.achievementManager.ClearAllSteamAchievements();
         
         DeleteCloudData();
@@ -52,8 +52,9 @@ public class GameInit : SUIFW.BaseUIForms
         // 获取云端文件数量
         int fileCount = SteamRemoteStorage.GetFileCount();
 
-        // 遍历文件并删除
-        for (int i = 0; i < fileCount; i++)
+        // 遍历文件并删除; from the last index down, as a delete shifts the indices of the files
+        // after it.
+        for (int i = fileCount - 1; i >= 0; i--)
         {
             int fileSize;
             string fileName = SteamRemoteStorage.GetFileNameAndSize(i, out fileSize);
@@ -143,16 +144,17 @@ public class GameInit : SUIFW.BaseUIForms
 
     /// <summary>
     /// Steam Cloud is used whenever Steam is initialised; Epic only otherwise, and only when the
-    /// platform is Epic. The temp video folder is removed after the save.
+    /// platform is Epic. After a data wipe nothing is saved. The temp video folder is removed
+    /// after the save.
     /// </summary>
     void OnApplicationQuit()
     {
         //当游戏退出时将数据存放至 SteamCloud 以及本地
-        if (GlobalManager.Instance.steamInitialized)
+        if (!isClearData && GlobalManager.Instance.steamInitialized)
         {
             GlobalManager.Instance.cloundSaveManager.SaveToSteamCloud(GameConst.EasySavePath);
         }
-        else if(GlobalConfig.Instance.platform == Platform.Epic)
+        else if(!isClearData && GlobalConfig.Instance.platform == Platform.Epic)
         {
             GlobalManager.Instance.cloundSaveManager.SaveToEpicClound(GameConst.EasySavePath);
         }

@@ -107,6 +107,36 @@ public class NetworkTests
     }
 
     [Fact]
+    public void SteamStartKeepsTheLocalSaveWhenTheCloudReadFails()
+    {
+        string save = Directory.CreateTempSubdirectory("game-save").FullName;
+        Directory.CreateDirectory(save + "/steam_remote");
+        File.WriteAllText(save + "/steam_remote/SaveFile.es3", "{\"MovieClipID\":100101}");
+        File.WriteAllText(save + "/SaveFile.es3", "{\"MovieClipID\":100201}");
+        // Another process holding the cloud file makes Steam's read fail.
+        using (File.Open(save + "/steam_remote/SaveFile.es3", FileMode.Open, FileAccess.Read, FileShare.None))
+        using (var run = new GameRun(save, Steam))
+        {
+            run.Do("wait 2");
+            Assert.Contains("\"MovieClipID\":100201", File.ReadAllText(save + "/SaveFile.es3"));
+        }
+    }
+
+    [Fact]
+    public void SteamClearDataDeletesEveryCloudFile()
+    {
+        string save = Directory.CreateTempSubdirectory("game-save").FullName;
+        Directory.CreateDirectory(save + "/steam_remote");
+        foreach (string name in new[] { "SaveFile.es3", "a.dat", "b.dat" })
+        {
+            File.WriteAllText(save + "/steam_remote/" + name, "{}");
+        }
+        using var run = new GameRun(save, Steam, r => r.Type("Steamworks.SteamApps").GetField("StandInSubscribed").SetValue(null, true));
+        run.Do("wait 2", "click skipBtn", "wait 1", "click enterBtn", "wait 1", "click clearDataBtn");
+        Assert.Empty(Directory.GetFiles(save, "*", SearchOption.AllDirectories));
+    }
+
+    [Fact]
     public void SteamPaidEntersMainMenuInTheLanguageOfTheCountry()
     {
         var culture = CultureInfo.CurrentCulture;

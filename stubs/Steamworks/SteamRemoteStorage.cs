@@ -34,9 +34,17 @@ namespace Steamworks
             {
                 return 0;
             }
-            using (var f = File.OpenRead(PathOf(name)))
+            // Steam reports a failed read (here: a file another process holds locked) as 0 bytes.
+            try
             {
-                return f.Read(data, 0, size);
+                using (var f = File.OpenRead(PathOf(name)))
+                {
+                    return f.Read(data, 0, size);
+                }
+            }
+            catch (IOException)
+            {
+                return 0;
             }
         }
 
