@@ -38,6 +38,8 @@ public class GeneralInit : SerializedMonoBehaviour
         // Outside play mode, Editor overrides the mode on every Awake, not just the first.
         if(!Application.isPlaying)
             gamePlayEnum = GamePlayEnum.Editor;
+
+        StartCoroutine(SceneInit());
     }
 
     IEnumerator SceneInit()

@@ -38,8 +38,8 @@ public class ManagerBase : SerializedMonoBehaviour
     }
 
     /// <summary>
-    /// Clears the shared registry, so destroying any one manager removes the listeners of all
-    /// managers.
+    /// Removes from the shared registry only the handlers of this manager, so the other managers
+    /// keep their listeners.
     /// </summary>
     void UnregisterMessage()
     {
@@ -47,13 +47,12 @@ public class ManagerBase : SerializedMonoBehaviour
         {
             string key = pair.Key;
             List<MessageCenter.DelMessageDelivery> list = pair.Value;
-            foreach (var handler in list)
+            foreach (var handler in list.FindAll(h => h.Target == (object)this))
             {
                 MessageCenter.RemoveMsgListener(key, handler);
+                list.Remove(handler);
             }
         }
-
-        dicMessages.Clear();
     }
 
     protected virtual void OnDestroy()

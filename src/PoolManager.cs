@@ -163,6 +163,8 @@ public class PoolManager<T, D> : GameSystemBase where T : PoolInstanceCtrl<D> wh
     public void WarnUPInter(D bulletData)
     {
         var shield = CreateInstance(bulletData);
+        if (shield == null)
+            return;
         shield.instanceID = GetNextInstanceId();
         instances.Add(shield.instanceID, shield);
         shield.Init(bulletData);
@@ -267,7 +269,8 @@ public class PoolManager<T, D> : GameSystemBase where T : PoolInstanceCtrl<D> wh
 
     public void ClearBullets()
     {
-        // Destroys the active and pooled objects of every team and empties all pools.
+        // Destroys the active and pooled objects of every team, empties all pools and forgets
+        // their IDs.
         foreach (var pool in teamPools)
         {
             foreach (var shieldPools in pool.Value)
@@ -296,5 +299,6 @@ public class PoolManager<T, D> : GameSystemBase where T : PoolInstanceCtrl<D> wh
             pool.Value.Clear();
         }
         teamPools.Clear();
+        instances.Clear();
     }
 }

@@ -76,12 +76,12 @@ public class PopUpPanel : SUIFW.BaseUIForms
             useLongPressConfirm = flag;
             // The progress bar's parent object is the visible hold group; it is shown only for
             // long-press popups.
-            holdProgressBar.transform.parent.gameObject.SetActive(flag);
+            if (holdProgressBar != null) { holdProgressBar.transform.parent.gameObject.SetActive(flag); }
         }
         else
         {
             useLongPressConfirm = false;    
-            holdProgressBar.transform.parent.gameObject.SetActive(false);
+            if (holdProgressBar != null) { holdProgressBar.transform.parent.gameObject.SetActive(false); }
         }
         // Hold state is cleared on each show so progress from an earlier popup does not carry
         // over.

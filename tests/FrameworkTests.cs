@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -69,6 +70,62 @@ public class FrameworkTests
         MessageCenter.SendMessage("FrameworkTest", 1);
         MessageCenter.SendMessage("FrameworkTest", 2);
         Assert.Equal(new[] { "first 1", "second" }, calls);
+    }
+
+    [Fact]
+    public void DestroyingOneManagerKeepsTheOtherManagersListening()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        dynamic global = run.Static("GlobalManager", "Instance");
+        run.Type("UnityEngine.Object").GetMethod("Destroy").Invoke(null, new object[] { global.TaskManager.gameObject });
+        run.Do("wait 0.1");
+        run.Type("MessageCenter").GetMethod("SendMessage").Invoke(null, new object[] { "PauseGame", new object[] { true } });
+        Assert.True((bool)global.miniGameManager.isPauseGameGlobal);
+    }
+
+    [Fact]
+    public void ASceneWithGeneralInitAnnouncesItselfOnceManagersStarted()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        dynamic scene = Activator.CreateInstance(run.Type("UnityEngine.GameObject"), "Scene");
+        scene.SetActive(false);
+        dynamic init = scene.AddComponent(run.Type("GeneralInit"));
+        init.sceneEnum = (dynamic)Enum.Parse(run.Type("SceneEnum"), "Game");
+        scene.SetActive(true);
+        run.Do("wait 0.1");
+        Assert.Equal("Game", ((dynamic)run.Static("GlobalManager", "Instance")).sceneEnum.ToString());
+    }
+
+    [Fact]
+    public void ClearedPoolForgetsTheIdsItIssued()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        dynamic pool = ((dynamic)run.Static("GlobalManager", "Instance")).poolManager;
+        dynamic data = Activator.CreateInstance(run.Type("CommonPoolData"));
+        data.name = "Item";
+        data.prefab = "Prefab/Item";
+        uint id = pool.CreateGameObject(data);
+        pool.Clear();
+        run.Do("wait 0.1");
+        Assert.Null((object)pool.GetInstanceByID(id));
+        pool.AddDeathPool(id);
+    }
+
+    [Fact]
+    public void PopUpWithoutTheOptionalHoldBarStillShows()
+    {
+        using var run = new GameRun();
+        run.Do("wait 1");
+        var forms = new Forms(run);
+        forms.Show("PopUpPanel", "?", null, null);
+        forms.Close("PopUpPanel");
+        object panel = run.Type("SUIFW.UIManager").GetMethod("GetUIForms").Invoke(run.Static("SUIFW.UIManager", "Instance"), new object[] { "PopUpPanel" });
+        panel.GetType().GetField("holdProgressBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, null);
+        forms.Show("PopUpPanel", "Sure?", null, null, true);
+        Assert.True(forms.Shown("PopUpPanel"));
     }
 
     [Fact]
