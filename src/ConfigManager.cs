@@ -60,14 +60,20 @@ public class ConfigManager
             yield return new WaitForEndOfFrame();
         }
 
-        // The first 4 bytes are skipped as a header; for example a 104-byte file yields 100 bytes.
-        // A file shorter than 4 bytes makes the length negative and throws.
-        var newBytes = new byte[www.bytes.Length - 4];
-        System.Array.Copy(www.bytes, 4, newBytes, 0, www.bytes.Length - 4);
+        try
+        {
+            // The first 4 bytes are skipped as a header; for example a 104-byte file yields 100
+            // bytes. A file shorter than 4 bytes makes the length negative and throws.
+            var newBytes = new byte[www.bytes.Length - 4];
+            System.Array.Copy(www.bytes, 4, newBytes, 0, www.bytes.Length - 4);
 
-        // Tables fill here, after the download completes; Dispose runs only after parsing
-        // succeeds.
-        Deserialize(new DynamicPacket(newBytes));
-        www.Dispose();
+            // Tables fill here, after the download completes; the request is disposed even when
+            // parsing throws.
+            Deserialize(new DynamicPacket(newBytes));
+        }
+        finally
+        {
+            www.Dispose();
+        }
     }
 }

@@ -262,6 +262,7 @@ public class MilaTorSteam {
             }
             
         }
+        webRequest.Dispose();
     }
 
     /// <summary>
@@ -319,6 +320,8 @@ public class MilaTorSteam {
         {
             SteamUser.CancelAuthTicket(m_AuthTicket);
         }
+        m_GameGetTicket?.Unregister();
+        m_GameGetSessionTicket?.Unregister();
     }
     /// <summary>
     /// Empty until an auth reply has been handled.

@@ -28,10 +28,16 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 
     protected void Awake()
     {
-        // A later instance does not replace the stored one, but it still persists and runs Init.
+        // A later instance (the scene loaded again) does not replace the stored one; it is destroyed
+        // and does not run Init.
         if (mInstance == null)
         {
             mInstance = this as T;
+        }
+        else if (mInstance != this)
+        {
+            Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
         Init();

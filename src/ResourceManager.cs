@@ -72,12 +72,12 @@ public class ResourceManager : ManagerBase
     {
         var path = string.Format(GameConst.Sprite_ResPath, spritePath);
         // The folder is everything before the last underscore and the sprite name is everything
-        // after the last slash, so "a/b_3.png" looks in "a/b" for a sprite named "b_3.png"; a path
-        // with no underscore makes Substring throw.
+        // after the last slash without its extension, so "a/b_3.png" looks in "a/b" for a sprite
+        // named "b_3"; a path with no underscore makes Substring throw.
         int index = path.LastIndexOf("_");
         string pp = path.Substring(0, index);//精灵图文件夹路径
         int lastIndex = path.LastIndexOf("/");
-        string sName = path.Substring(lastIndex + 1);//精灵名
+        string sName = System.IO.Path.GetFileNameWithoutExtension(path.Substring(lastIndex + 1));//精灵名
 
 
         Sprite load = null;
@@ -163,9 +163,9 @@ public class ResourceManager : ManagerBase
 
 	public UnityEngine.Object[] LoadAllResource<T>(string path) where T : UnityEngine.Object
 	{
-		// Resources paths take no extension, so everything from the last dot is removed; a path
-		// without a dot makes Remove throw.
-		UnityEngine.Object[] array = Resources.LoadAll<T>(path.Remove(path.LastIndexOf(".")));
+		// Resources paths take no extension, so an extension is removed; a path without one is
+		// used as it is.
+		UnityEngine.Object[] array = Resources.LoadAll<T>(System.IO.Path.ChangeExtension(path, null));
 	
 		return array;
     }

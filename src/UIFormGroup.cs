@@ -56,6 +56,7 @@ public class UIFormGroup
         instanceUIForms.transform.localPosition = new Vector3(0, 0, 1000);
         if (uiDisplayCanvas == null)
         {
+            GameObject.Destroy(instanceUIForms);
             return false;
         }
       
@@ -64,6 +65,7 @@ public class UIFormGroup
         {
             Debug.LogError("ui panel prefab上，没有挂继承自BaseUIForm的ui脚本");
             Log.Write(this.GetType()?.ToString() + string.Format("/LoadUIForms()/ baseUIForm==null！,请先确认克隆对象上是否加载了BaseUIForms的子类。参数 strUIFormsName='{0}' ", strUIFormsName), Log.Level.High);
+            GameObject.Destroy(instanceUIForms);
             return false;
         }
       

@@ -38,8 +38,11 @@ namespace IE
                 UnityHelper.ClearMemory();
                 curLoadingSceneName = null;
                 // New objects go into the active scene, so the loaded scene is made active even in
-                // additive mode.
-                SceneManager.SetActiveScene(curLoadAsyncOperation.Result.Scene);
+                // additive mode; a scene loaded without activation is made active once activated.
+                if (activeOnLoad)
+                {
+                    SceneManager.SetActiveScene(curLoadAsyncOperation.Result.Scene);
+                }
 
                 if (onLoadScenePause != null)
                 {
@@ -57,8 +60,10 @@ namespace IE
             {
                 // For loads started with activeOnLoad false. The loading flag is cleared at once,
                 // before activation finishes.
+                var scene = curLoadAsyncOperation.Result.Scene;
                 curLoadAsyncOperation.Result.ActivateAsync().completed+= operation =>
                 {
+                    SceneManager.SetActiveScene(scene);
                     Debug.Log("加载后当前激活的场景" + SceneManager.GetActiveScene().name);
                 };
                 curLoadingSceneName = null;

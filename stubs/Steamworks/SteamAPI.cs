@@ -55,6 +55,11 @@ namespace Steamworks
             return c;
         }
 
+        public void Unregister()
+        {
+            registered.Remove(this);
+        }
+
         internal static void Dispatch(T data)
         {
             foreach (var c in registered.ToArray())
