@@ -16,7 +16,8 @@ public class AchievementManager : ManagerBase
     public Sprite[] bookSprites;
     public Book book;
     public bool isInit;
-    private int totalPageCount = 8;
+    // Nine pages of eight hold achievements 1 to 70.
+    private int totalPageCount = 9;
     private int page = 1;
     public Dictionary<int, List<AchievementInfo>> achievementTypeToInfoDic = new Dictionary<int, List<AchievementInfo>>();
 
@@ -57,8 +58,8 @@ public class AchievementManager : ManagerBase
 
     public void RefreshAllPages()
     {
-        // Eight sprites, matching totalPageCount; each page holds eight achievements.
-        bookSprites = new Sprite[8];
+        // One sprite per page, matching totalPageCount; each page holds eight achievements.
+        bookSprites = new Sprite[totalPageCount];
 
         renderTexture =
            MonoSingleton<GlobalManager>.Instance.resourceManager.LoadResource<RenderTexture>(
@@ -73,7 +74,7 @@ public class AchievementManager : ManagerBase
 
     /// <summary>
     /// Renders pages 1 to totalPageCount one after another, so isInit only turns true once all
-    /// eight pages have been drawn.
+    /// pages have been drawn.
     /// </summary>
     IEnumerator CreateSprites()
     {
@@ -216,6 +217,8 @@ public class AchievementManager : ManagerBase
 
     private IEnumerator RefreshPage(int page)
     {
+        // The canvas was hidden after the first rendering; the camera draws it only while shown.
+        SUIFW.UIManager.Instance._BookCanvasTransform.gameObject.SetActive(true);
         yield return StartCoroutine(UpdatePageSprite(page));
         SUIFW.UIManager.Instance._BookCanvasTransform.gameObject.SetActive(false);
     }
@@ -277,6 +280,13 @@ public class AchievementManager : ManagerBase
             texture.SetPixels(col);
             texture.Apply();
         }
+        // The page's sprite replaces the one drawn before, whose texture is released.
+        if (bookSprites[page - 1] != null)
+        {
+            Destroy(bookSprites[page - 1].texture);
+            Destroy(bookSprites[page - 1]);
+        }
+        bookSprites[page - 1] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
     }
 
     public string GetAchievementTime(int achievementId)

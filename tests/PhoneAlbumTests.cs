@@ -168,6 +168,24 @@ public class PhoneAlbumTests
     }
 
     [Fact]
+    public void BookPagesBecomeSpritesAndAnUnlockRedrawsItsPageOnTheShownCanvas()
+    {
+        using var run = new GameRun();
+        Do(run, "wait 2");
+        dynamic achievements = ((dynamic)run.Static("GlobalManager", "Instance")).achievementManager;
+        object[] pages = achievements.bookSprites;
+        Assert.Equal(9, pages.Length);
+        Assert.DoesNotContain(null, pages);
+        dynamic old = pages[0];
+        dynamic oldTexture = old.texture;
+        achievements.UnlockAchievement(3);
+        Assert.True(((dynamic)run.Static("SUIFW.UIManager", "Instance"))._BookCanvasTransform.gameObject.activeSelf);
+        Do(run, "wait 1");
+        Assert.NotSame(old, achievements.bookSprites[0]);
+        Assert.True(oldTexture == null);
+    }
+
+    [Fact]
     public void SixtyNineUnlocksGrantTheSeventieth()
     {
         using var run = new GameRun();

@@ -87,6 +87,8 @@ namespace UnityEngine
             texture = new Texture2D();
             rect = new Rect(0, 0, texture.width, texture.height);
         }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public enum CursorMode { Auto, ForceSoftware }
