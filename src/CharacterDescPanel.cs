@@ -163,14 +163,14 @@ public class CharacterDescPanel : BaseUIForms
         int needContributionIndex = 0;
         int sumContribution = 0;
         // Counts how many thresholds the player's contribution fully covers, treating
-        // NeedContribution as per-level amounts. The level + 1 check stops one short of the last
-        // entry so NeedContribution[level] below stays in range. Example: NeedContribution {100,
-        // 200, 300}, MyPopularityValue 350 gives level 2, sumContribution 300, then cur 50 of need
-        // 300.
+        // NeedContribution as per-level amounts, each met by what the levels below left over. The
+        // level + 1 check stops one short of the last entry so NeedContribution[level] below stays
+        // in range. Example: NeedContribution {100, 200, 300}, MyPopularityValue 350 gives level 2,
+        // sumContribution 300, then cur 50 of need 300.
         for (int i = 0; i < cfg.NeedContribution.Count; i++)
         {
             if (cfg.NeedContribution.Count <= 0
-                || DataManager.Instance.characterDict[characterId].MyPopularityValue < cfg.NeedContribution[i]
+                || DataManager.Instance.characterDict[characterId].MyPopularityValue - sumContribution < cfg.NeedContribution[i]
                 || level + 1 >= cfg.NeedContribution.Count)
             {
                 break;
@@ -317,7 +317,8 @@ public class CharacterDescPanel : BaseUIForms
             }
             else
             {
-                switchBtns[i].GetComponent<Image>().sprite = circleIcon;
+                // A reused button stays locked until the contribution reply unlocks its level.
+                switchBtns[i].GetComponent<Image>().sprite = lockIcon;
             }
         }
     }

@@ -115,6 +115,21 @@ public class PhoneAlbumTests
     }
 
     [Fact]
+    public void GiftPanelLevelCountsWhatLowerLevelsLeftAndReopeningKeepsLockedPicturesLocked()
+    {
+        using var run = new GameRun();
+        object server = run.Static("Program", "server");
+        var contribution = (System.Collections.Generic.Dictionary<int, int>)server.GetType().GetField("contribution", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
+        contribution[3] = 35;
+        string shown = Do(run, "wait 2|click enterBtn|wait 7.5|key Escape|wait 1|click mainContent/rankBtn|wait 1|click top/3/btn|wait 1|show");
+        Assert.Contains("levelText \"(Lv.1)\"", shown);
+        Assert.Contains("contributionProgressText \"<color=#ff9167>25</color>/30\"", shown);
+        run.Type("Program").GetMethod("Stop").Invoke(null, null);
+        Do(run, "click CharacterDescPanel(Clone)/backBtn|wait 1|click top/3/btn|wait 1|click switchBtnContainer/2|wait 1.5");
+        Assert.Equal(-150f, (float)((dynamic)Get(run, "pictureContainer", "UnityEngine.Transform", "localPosition")).x);
+    }
+
+    [Fact]
     public void WithoutUnlockAllOnlyPlayedClipsUnlockArchiveEntriesAndAlbumItems()
     {
         const string config = "{\"unlockAllVideo\":false}";
