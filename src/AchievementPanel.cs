@@ -254,6 +254,9 @@ public class AchievementPanel : BaseUIForms
 					((Component)pageCtrlToggles[i].graphic).gameObject.SetActive(i == num);
 				}
 			}
+			// Setting isOn ran the toggle handler, which unlocks input; it stays locked until the
+			// lowering ends.
+			SetToggleInteractable(interactable: false);
 			RefreshAchievementDisplay();
 			if (targetPage < book.bookPages.Length)
 			{
