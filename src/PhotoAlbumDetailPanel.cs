@@ -246,9 +246,8 @@ public class PhotoAlbumDetailPanel : BaseUIForms
             if (i >= itemContainer.childCount)
             {
                 // The list is fixed-size in the scene; once config entries outnumber child slots
-                // the method returns early, so the count text and switch sound are skipped for
-                // that call.
-                return; // 如果超出范围，直接返回
+                // the rest are left out, and the count covers the shown entries.
+                break; // 如果超出范围，停止填充
             }
             // 获取场景物体上的脚本
             NewAlbumItem script = itemContainer.GetChild(i++).GetComponent<NewAlbumItem>();

@@ -146,8 +146,9 @@ public class PhotoAlbumPanel : BaseUIForms
             }
             print(totalLoveValue);
             // Clamp keeps the bar within 0 to 1 even if current affection exceeds the total. If a
-            // character has no rows the total is 0, giving NaN or infinity before the clamp.
-            float fill = Mathf.Clamp01((float)nowLoveValue / totalLoveValue);
+            // character has no rows the total is 0: no affection shows 0, any affection infinity
+            // before the clamp.
+            float fill = nowLoveValue == 0 ? 0f : Mathf.Clamp01((float)nowLoveValue / totalLoveValue);
             float elapsedTime = 0f;
             float startNumber = 0f;
             float duration = 0.5f;
