@@ -115,6 +115,21 @@ public class PhoneAlbumTests
     }
 
     [Fact]
+    public void GiftPanelLevelCountsWhatLowerLevelsLeftAndReopeningKeepsLockedPicturesLocked()
+    {
+        using var run = new GameRun();
+        object server = run.Static("Program", "server");
+        var contribution = (System.Collections.Generic.Dictionary<int, int>)server.GetType().GetField("contribution", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
+        contribution[3] = 35;
+        string shown = Do(run, "wait 2|click enterBtn|wait 7.5|key Escape|wait 1|click mainContent/rankBtn|wait 1|click top/3/btn|wait 1|show");
+        Assert.Contains("levelText \"(Lv.1)\"", shown);
+        Assert.Contains("contributionProgressText \"<color=#ff9167>25</color>/30\"", shown);
+        run.Type("Program").GetMethod("Stop").Invoke(null, null);
+        Do(run, "click CharacterDescPanel(Clone)/backBtn|wait 1|click top/3/btn|wait 1|click switchBtnContainer/2|wait 1.5");
+        Assert.Equal(-150f, (float)((dynamic)Get(run, "pictureContainer", "UnityEngine.Transform", "localPosition")).x);
+    }
+
+    [Fact]
     public void WithoutUnlockAllOnlyPlayedClipsUnlockArchiveEntriesAndAlbumItems()
     {
         const string config = "{\"unlockAllVideo\":false}";
@@ -165,6 +180,24 @@ public class PhoneAlbumTests
         Assert.Contains("rightBtn [button] [off]", last);
         Assert.Contains("pageCtrlToggles3 [toggle:on]", Do(run, "drag book 400 0|wait 1|show"));
         Assert.Contains("pageCtrlToggles0 [toggle:on]", Do(run, "click pageCtrlToggles1|wait 1|click leftBtn|wait 1|show"));
+    }
+
+    [Fact]
+    public void BookPagesBecomeSpritesAndAnUnlockRedrawsItsPageOnTheShownCanvas()
+    {
+        using var run = new GameRun();
+        Do(run, "wait 2");
+        dynamic achievements = ((dynamic)run.Static("GlobalManager", "Instance")).achievementManager;
+        object[] pages = achievements.bookSprites;
+        Assert.Equal(9, pages.Length);
+        Assert.DoesNotContain(null, pages);
+        dynamic old = pages[0];
+        dynamic oldTexture = old.texture;
+        achievements.UnlockAchievement(3);
+        Assert.True(((dynamic)run.Static("SUIFW.UIManager", "Instance"))._BookCanvasTransform.gameObject.activeSelf);
+        Do(run, "wait 1");
+        Assert.NotSame(old, achievements.bookSprites[0]);
+        Assert.True(oldTexture == null);
     }
 
     [Fact]
