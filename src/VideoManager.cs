@@ -926,9 +926,11 @@ public class VideoManager : ManagerBase
                     index.Add(cfg1.ID);
                 }
                 }
-
-                // With exactly one open branch it plays directly; if every branch is filtered out,
-                // index[0] throws.
+            }
+            // With exactly one open branch it plays directly; with none, because there are no next
+            // points or every one is filtered out, the storyline ends as below.
+            if (index.Count > 0)
+            {
                 if (index.Count > 1)
                 {
                     win.ForwardBtn.transform.parent.gameObject.SetActive(false);
@@ -1141,13 +1143,12 @@ public class VideoManager : ManagerBase
         int[] unlockNum = cfg.UnlockParm.Split(new Char[] { '_' }).Select(int.Parse).ToArray();
         var dic = GetCurCharacterData().UnlockedInfoDic;
         // Rule for type 7: the branch is open if the first clip was reached and the second was
-        // not, or both were reached with the first more recent. If neither was reached the weight
-        // lookup below throws, since both keys are missing.
+        // not, or both were reached with the first more recent.
         if (dic.ContainsKey(unlockNum[0]) && !dic.ContainsKey(unlockNum[1]))
         {
             return true;
         }
-        else if(!dic.ContainsKey(unlockNum[0]) && dic.ContainsKey(unlockNum[1]))
+        else if(!dic.ContainsKey(unlockNum[0]))
         {
             return false;
         }
