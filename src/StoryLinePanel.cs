@@ -83,6 +83,9 @@ public class StoryLinePanel : BaseUIForms
 
     IEnumerator OpenAnim() {
         print("播放动画了");
+        // A slide still running from the last opening is finished first, so the close button and
+        // the cards start from their layout spots.
+        if (seq != null) seq.Kill(true);
         //获取所有要移动的卡片本身位置
         Dictionary<CharacterCard, Vector2> originalPositions = new Dictionary<CharacterCard, Vector2>();
         foreach (var card in CardList) {
@@ -98,9 +101,9 @@ public class StoryLinePanel : BaseUIForms
                 rectTransform.anchoredPosition.y
             );
         }
-        // Short pause before the slide; WaitForSeconds uses scaled time, so it never finishes
-        // while timeScale is 0.
-        yield return new WaitForSeconds(0.2f);
+        // Short pause before the slide, on unscaled time like the slide, so it also ends while the
+        // game is paused.
+        yield return new WaitForSecondsRealtime(0.2f);
 
         // 创建Sequence
         seq = DOTween.Sequence();
@@ -113,7 +116,6 @@ public class StoryLinePanel : BaseUIForms
         // 设置回退按钮移入时间
         close.GetComponent<RectTransform>().anchoredPosition += backBtnOffset;
         // The close button is moved out by backBtnOffset and then tweened back by the same amount.
-        // If this runs again before the tween finishes, the button drifts.
         seq.Join(close.GetComponent<RectTransform>().DOAnchorPos(close.GetComponent<RectTransform>().anchoredPosition-backBtnOffset, backBtnMoveInTime));
         foreach (var card in CardList)
         { 

@@ -226,6 +226,10 @@ public class TaskManager : ManagerBase
                 go.transform.localPosition = effectPos;
                 _characterDoubtCfgs[0].CDTime = 0;
             }
+            else
+            {
+                _characterDoubtCfgs[0].CDTime = 2;
+            }
         }
     }
 

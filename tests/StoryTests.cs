@@ -163,6 +163,17 @@ public class StoryTests
     }
 
     [Fact]
+    public void Doubt_ClosedDuringTip_CardsSlideInAndReplayPopsUpOnTime()
+    {
+        using var run = new GameRun();
+        Node(run, 1, 100104, 5);
+        run.Do("click close", "wait 1", "click close", "wait 2");
+        dynamic cards = ((dynamic)run.Static("SUIFW.UIManager", "Instance")).GetUIForms("StoryLinePanel").contentTransform;
+        Assert.Equal(600f, (float)cards.GetChild(0).anchoredPosition.x);
+        Assert.Contains("Suspicion +10", run.Do("click CardObj(Clone)", "wait 1", "click 100104/btn", "wait 4.3", "show"));
+    }
+
+    [Fact]
     public void ChapterEnd_BarsBackToStoryAndNextChapter()
     {
         using var run = new GameRun();
@@ -205,6 +216,13 @@ public class StoryTests
         Assert.Contains("title \"The Band\"", su);
         Assert.DoesNotContain("First Meeting", su);
         Assert.Contains("nameText \"Lin Xia\"", run.Do("key Escape", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void Branch_OpenAfterNeitherOfTwoClips_StaysShutAndTheClipEndsOnTheMap()
+    {
+        using var run = FromSave(400901, NoUnlockAll);
+        Assert.Contains("StoryLineDetailPanel", run.Do("wait 2", "click enterBtn", "wait 10", "show"));
     }
 
     [Fact]
