@@ -284,8 +284,14 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void JustSeek(float adjustTime)
     {
-        // Moves both tracks without resuming them, leaving play state to the caller.
-        videoBGMSource.time = adjustTime;
+        // Moves both tracks without resuming them, leaving play state to the caller. The BGM time
+        // is kept just under the clip length, as in Seek.
+        float adjustBGMTime = adjustTime;
+        if (videoBGMSource.clip != null && adjustTime >= videoBGMSource.clip.length)
+        {
+            adjustBGMTime = videoBGMSource.clip.length - 0.1f;
+        }
+        videoBGMSource.time = adjustBGMTime;
         manSource.Control.Seek(adjustTime);
     }
 

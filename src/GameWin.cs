@@ -225,7 +225,9 @@ public class GameWin : BaseUIForms
 
     private void OnPreloadVideoFinish(object[] kv)
     {
-        preloadVideoCount--;
+        // A late report from an earlier clip's preload must not take the count below zero.
+        if (preloadVideoCount > 0)
+            preloadVideoCount--;
     }
     private void OnQte(object[] kv)
     {

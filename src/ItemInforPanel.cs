@@ -70,7 +70,7 @@ public class ItemInforPanel : MonoBehaviour
     {
         displayUGUI.gameObject.SetActive(false);
         int num = 0;
-        for (int i = 0; i < items.Count; i++)
+        for (int i = 0; i < this.num; i++)
         {
             if (items[i].isPlay)
             {
@@ -78,9 +78,9 @@ public class ItemInforPanel : MonoBehaviour
             }
             items[i].gameObject.SetActive(true);
         }
-        // All points count here, including ones Init left inactive, so the next button only
-        // appears once each of them is marked as played.
-        if (num >= items.Count)
+        // Only the points Init set up for this clip count, so the next button appears once each
+        // of them is marked as played.
+        if (num >= this.num)
         {
 
             isFinish = true;

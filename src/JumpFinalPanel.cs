@@ -34,8 +34,8 @@ public class JumpFinalPanel : BaseUIForms
             Jump();
         }
         // A left click is checked too, since anyKeyDown alone may not report mouse buttons on
-        // every platform. A click that satisfies both checks calls Jump twice in one frame.
-        if (Input.GetMouseButtonDown(0))
+        // every platform; a click that satisfies both checks jumps once.
+        else if (Input.GetMouseButtonDown(0))
         {
             Jump();
         }

@@ -132,6 +132,8 @@ public class MediaPlayerManager : MonoBehaviour
         // The area stays hidden until FirstFrameReady calls ShowDisplayUGUI, so no stale frame
         // shows.
         uGUI.gameObject.SetActive(false);
+        if (fadeTweens.TryGetValue(uGUI, out Tween fadeTween))
+            fadeTween.Kill();
         // Moving the new area to the back of a shared parent keeps the outgoing clip drawn on top
         // while it fades out.
         if (MainMediaPlayer != null && mediaToUGUI[MainMediaPlayer] != uGUI && mediaToUGUI[MainMediaPlayer].transform.parent == uGUI.transform.parent)
@@ -575,19 +577,17 @@ public class MediaPlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one fade-out is tracked; starting another kills the last, which then never hides its
-    /// area.
+    /// One fade-out is tracked per area, so several areas fade out together; PlayVideo kills the
+    /// fade of an area it takes for a new clip.
     /// </summary>
-    Tween fadeTween = null;
+    Dictionary<DisplayUGUI, Tween> fadeTweens = new Dictionary<DisplayUGUI, Tween>();
     //渐隐效果
     private void PlayFadeOut(DisplayUGUI outUI)
     {
-        if (fadeTween != null)
-            fadeTween.Kill();
         float outAlpha = 1;
         // A local alpha goes from 1 to 0 over one second and is written to the area's colour each
         // step; the area is hidden at the end.
-        fadeTween = DOTween.To(() => outAlpha, x => outAlpha = x, 0f, 1f).OnUpdate(() => OnFadeUpdate(outUI, outAlpha)).OnComplete(() => outUI.gameObject.SetActive(false));
+        fadeTweens[outUI] = DOTween.To(() => outAlpha, x => outAlpha = x, 0f, 1f).OnUpdate(() => OnFadeUpdate(outUI, outAlpha)).OnComplete(() => outUI.gameObject.SetActive(false));
     }
 
     //渐显效果

@@ -76,8 +76,7 @@ public class NumericalEffectsPanel : MonoBehaviour
             _characterLoveCfg = (CharacterLoveCfg) _list[0];
             _curName=PhoneCharacterInfoCfgMgr.Instance.GetDataByID(_characterLoveCfg.CharacterID).NameLanguageID;
             duration = _characterLoveCfg.Duration;
-            // A love value of 0 counts as a decrease, and its text has no sign. Suspicion always
-            // shows "+", and doubtReduceObj is never chosen.
+            // A love value of 0 counts as a decrease, and its text has no sign.
             if (_characterLoveCfg.LoveValue>0)
             {
                 aniType=1;
@@ -100,6 +99,15 @@ public class NumericalEffectsPanel : MonoBehaviour
             _characterDoubtCfg = (CharacterDoubtCfg) _list[0];
             _curName = PhoneCharacterInfoCfgMgr.Instance.GetDataByID(_characterDoubtCfg.CharacterID).NameLanguageID;
             duration = _characterDoubtCfg.Duration;
+            // A negative suspicion value shows the decrease object, with the value's own sign.
+            if (_characterDoubtCfg.DoubtValue < 0)
+            {
+                aniType = 4;
+                numbeTxt.text = LocalizationMgr.GetWordByDirect(_curName) + " " + LocalizationMgr.GetWordByDirect(1321) + " " + _characterDoubtCfg.DoubtValue;
+                doubtReduceObj.SetActive(true);
+                curShowObj = doubtReduceObj;
+                return;
+            }
             numbeTxt.text = LocalizationMgr.GetWordByDirect(_curName) + " " + LocalizationMgr.GetWordByDirect(1321) + " +" + _characterDoubtCfg.DoubtValue;
             doubtAddObj.SetActive(true);
             curShowObj = doubtAddObj;
@@ -127,7 +135,7 @@ public class NumericalEffectsPanel : MonoBehaviour
         ShowEffect();
         StartCoroutine(MyCoroutine());
 
-        // The first time each effect type (1, 2 or 3) appears, it shows a tutorial tip once, and a
+        // The first time each effect type (1 to 4) appears, it shows a tutorial tip once, and a
         // save key remembers it.
         if (!ES3.KeyExists("NumericalEffects" + aniType))
         {

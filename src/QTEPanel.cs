@@ -169,6 +169,7 @@ public class QTEPanel : BaseUIForms
             singleShotPar.SetActive(false);
         }
         totalClickCount = _qteCfg.MouseClickCount; // 初始总计数
+        remainingClicks.text = totalClickCount.ToString();
         // These two IDs are treated as click-anywhere interactions: they show the click hint and
         // hide the timer even with no click count.
         isContinueQTE = _qteCfg.ID == 13 || _qteCfg.ID == 14;//判断是否为穹妹特殊交互

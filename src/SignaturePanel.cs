@@ -62,16 +62,15 @@ public class SignaturePanel : BaseUIForms
         // 用于检测任意键或鼠标左键点击
         if (isEnd)
         {
-            // A left click also sets anyKeyDown, so both branches can run in one frame and the
-            // detail panel is requested twice.
+            // A left click also sets anyKeyDown, so the click branch runs only when the first did
+            // not.
             if (Input.anyKeyDown)
             {
                 UIManager.Instance.CloseOrReturnUIForms("GameWin");
                 var cfg = CharacterCardCfgMgr.Instance.GetDataByID(GlobalManager.Instance.videoManager.GetCurCharacterData().characterID);
                 UIManager.Instance.ShowUIForms(UIConst.StoryLineDetailPanel, cfg); //弹出详情信息
             }
-
-            if (Input.GetMouseButtonDown(0))
+            else if (Input.GetMouseButtonDown(0))
             {
                 UIManager.Instance.CloseOrReturnUIForms("GameWin");
                 var cfg = CharacterCardCfgMgr.Instance.GetDataByID(GlobalManager.Instance.videoManager.GetCurCharacterData().characterID);

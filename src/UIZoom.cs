@@ -32,7 +32,7 @@ public class UIZoom : MonoBehaviour, IScrollHandler, IEventSystemHandler
 		// clamped to the minimum and maximum.
 		float num = 1f + eventData.scrollDelta.y * zoomSpeed;
 		float num2 = Mathf.Clamp(targetUIElement.localScale.x * num, minScale, maxScale);
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(targetUIElement, eventData.position, eventData.pressEventCamera, out var localPoint);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(targetUIElement, eventData.position, eventData.enterEventCamera, out var localPoint);
 		Vector3 vector = targetUIElement.TransformPoint(localPoint) - targetUIElement.position;
 		targetUIElement.localScale = new Vector3(num2, num2, num2);
 		Vector3 vector2 = targetUIElement.TransformPoint(localPoint) - targetUIElement.position - vector;

@@ -10,7 +10,7 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public Vector2 scrollDelta { get; set; }
         // Screen-space-overlay canvases raycast without a camera.
-        public Camera pressEventCamera { get { return null; } }
+        public Camera enterEventCamera { get { return null; } }
     }
 
     public struct RaycastResult
