@@ -309,8 +309,7 @@ public class LoginPanel : BaseUIForms
                     item.text = newTxt;
                 }
             }
-            // This early return skips updating lastLanguageUsed, so later calls keep repeating the
-            // refresh.
+            lastLanguageUsed = LocalizationMgr.curLanguage;
             return;
         }
         else

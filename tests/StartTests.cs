@@ -24,6 +24,15 @@ public class StartTests
     }
 
     [Fact]
+    public void MenuLabelsFollowALanguageChangedAndChangedBack()
+    {
+        using var run = new GameRun();
+        const string settings = "wait 2|click settingBtn|wait 0.5|click languageDropdown|click Item ";
+        Assert.Contains("newTag \"新\"", run.Do((settings + "0: 简体中文|click backBtn|wait 0.5|show").Split('|')));
+        Assert.Contains("newTag \"New\"", run.Do((settings + "2: English|click backBtn|wait 0.5|show").Split('|')));
+    }
+
+    [Fact]
     public void MainMenuButtonsOpenTheirScreens()
     {
         using var run = new GameRun();
