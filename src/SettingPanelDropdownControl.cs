@@ -45,11 +45,13 @@ public class SettingPanelDropdownControl : MonoBehaviour
             return;
 
         // The list object is looked up lazily because the dropdown may not have built it yet;
-        // until it exists, clicks are ignored.
-        if (dropdownListRect is null)
+        // until it exists, clicks are ignored. The dropdown destroys its list whenever it closes,
+        // by this script or by itself, so a destroyed list means the dropdown is closed.
+        if (dropdownListRect == null)
         {
+            dropdownShow = false;
             FindDropdownListImmediate();
-            if (dropdownListRect is null)
+            if (dropdownListRect == null)
                 return;
         }
 

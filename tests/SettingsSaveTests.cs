@@ -41,6 +41,15 @@ public class SettingsSaveTests
     }
 
     [Fact]
+    public void ResolutionListClosedByAPickReopensWithOneClick()
+    {
+        using var run = new GameRun();
+        // Each click on the dropdown is followed by the mouse release its close-on-click script reads.
+        string shown = Settings(run, "click resolutionDropdown", "key Mouse0", "click Item 3: 1280x720", "click confirmButton", "click resolutionDropdown", "key Mouse0", "show");
+        Assert.Contains("Dropdown List", shown);
+    }
+
+    [Fact]
     public void SoundPageSetsVolumesAndMaleVoice()
     {
         using var run = new GameRun();
