@@ -91,7 +91,8 @@ public class DisplaySettingPanel : SerializedMonoBehaviour
     private void OnDisplayModeChanged(int option,bool isOn)
     {
         // 展示确认UI
-        if (isOn)
+        // A revert stores the old mode before turning its toggle on, so it asks nothing again.
+        if (isOn && option != DataManager.Instance.DisplayMode)
         {
             // The new mode is stored immediately while the dialog is open; cancel restores
             // lastDiaplayMode.
@@ -189,7 +190,7 @@ public class DisplaySettingPanel : SerializedMonoBehaviour
     private void RevertSettings(params object[] kv)
     {
         DataManager.Instance.DisplayMode = lastDiaplayMode;
-        // Setting isOn re-fires OnDisplayModeChanged, which opens the confirmation dialog again.
+        // Setting isOn re-fires OnDisplayModeChanged, which then only updates the toggles' look.
         displayModeToggle[lastDiaplayMode].isOn = true;
         resolutionDropdown.value = lastResolution;
         resolutionDropdown.RefreshShownValue();

@@ -76,6 +76,7 @@ public class KeyBindingControl : SerializedMonoBehaviour
                     break;
                 case ReplaceableImageAndTextForBoundKeys.ReplaceType.Image:
                     //需要替换为图片
+                    SetKeySettingText("");
                     SetKeySettingImage(ReplaceableImageAndTextForBoundKeys.ReplaceSpriteDic[keyCode],color,1);
                     break;
             }

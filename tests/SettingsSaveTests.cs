@@ -29,7 +29,9 @@ public class SettingsSaveTests
         using var run = new GameRun();
         string shown = Settings(run, "drag brightnessSlider 20 0", "click subtitleToggle1", "click displayModeToggle1", "show");
         Assert.Contains("text \"Keep these display settings?\"", shown);
-        run.Do("click confirmButton", "click displayModeToggle0", "click cancelButton", "click resolutionDropdown", "click Item 3: 1280x720", "click confirmButton");
+        // The cancel keeps the resolution in use, 1920x1080, the third.
+        Assert.Contains("resolutionDropdown [dropdown=2]", run.Do("click confirmButton", "click displayModeToggle0", "click cancelButton", "show"));
+        run.Do("click resolutionDropdown", "click Item 3: 1280x720", "click confirmButton");
         shown = run.Do("click languageDropdown", "click Item 0: 简体中文", "click backBtn", "wait 0.5", "show");
         Assert.Contains("Text \"故事线\"", shown);
         Assert.DoesNotContain("PopUpPanel", shown);
