@@ -254,6 +254,7 @@ public class ArchivesCharacterPanel : SUIFW.BaseUIForms
 
     private void OnCloseVideoClick()
     {
+        MediaPlayerManager.Instance.PauseVideo();
         videoPanel.SetActive(false);
         AudioManager.Instance.PlayBGM();
     }

@@ -107,6 +107,9 @@ public class PhoneAlbumTests
         Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
         string video = Do(run, "click videoPanel/forwardBtn|click videoPanel/playBtn|wait 1|show");
         Assert.Contains("videoPanel\n          VideoMask\n          playIcon", video);
+        Do(run, "click videoPanel/playBtn|click videoPanel/closeVideoBtn|wait 1");
+        var player = run.Type("MediaPlayerManager").GetField("MainMediaPlayer").GetValue(run.Static("MediaPlayerManager", "Instance"));
+        Assert.False((bool)run.Type("RenderHeads.Media.AVProVideo.IMediaControl").GetMethod("IsPlaying").Invoke(player, null));
         string wall = Do(run, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|click item2/playBtn|wait 1|show");
         Assert.Contains("unlockCountText \"3/3\"", wall);
         Assert.Contains("PhotoAlbumDetailPanel(Clone)\n        backBtn [button]\n        displayUGUI\n        videoPanel", wall);
