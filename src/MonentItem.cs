@@ -79,10 +79,12 @@ public class MonentItem : RecyclingListViewItem
 
     public void Init(PhoneCharacterMomentCfg cfg)
     {
-        // Rows are recycled, so reply objects left from an earlier moment are hidden first.
+        // Rows are recycled, so reply objects left from an earlier moment are hidden and destroyed
+        // first; the reply template, if it sits in the row, is only hidden.
         foreach (var item in GetComponentsInChildren<ReplyObj>())
         {
             item.gameObject.SetActive(false);
+            if (item.gameObject != replyObj) Destroy(item.gameObject);
         }
 
         LocalizationMgr.AddTextNotfication(signature.gameObject,cfg.SignatureLID);
@@ -151,10 +153,9 @@ public class MonentItem : RecyclingListViewItem
 
     void OnClickLikeBtn()
     {
-        // canLike is not cleared here, so repeat clicks append the same id again until the next
-        // Init.
         if (canLike)
         {
+            canLike = false;
             string zan = "0";
             if (ES3.KeyExists("Zan"))
             {

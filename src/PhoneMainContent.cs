@@ -278,6 +278,10 @@ public class PhoneMainContent : MonoBehaviour
         {
             return handle.Result;
         }
-        else return null;
+        else
+        {
+            Addressables.Release(handle);
+            return null;
+        }
     }
 }

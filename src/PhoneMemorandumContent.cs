@@ -67,6 +67,7 @@ public class PhoneMemorandumContent : MonoBehaviour
             // task.
             task.Find("Des/Type").GetComponent<Text>().text = data[i].Type == 1 ? "(主线任务)" : "(支线任务)";
             task.gameObject.SetActive(true);
+            task.GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
             task.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
             {
 

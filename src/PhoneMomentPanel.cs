@@ -157,7 +157,7 @@ public class PhoneMomentPanel : MonoBehaviour
         {
             // The hidden position sits 884 units below so the panel slides down out of view.
             endVal = new Vector2(0, -884);
-            GetComponent<CanvasGroup>().DOFade(0, 0.5f).SetEase(Ease.OutQuad);
+            GetComponent<CanvasGroup>().DOFade(0, 0.5f).SetEase(Ease.OutQuad).SetUpdate(true);
         }
         
         if (playAni)

@@ -35,6 +35,8 @@ public class PhonePanel : MonoBehaviour
     public void Init(Action callback, bool isShowCall)
     {
         gameObject.SetActive(true);
+        // The feed is rebuilt at the next mouse release, as moments may have unlocked meanwhile.
+        curRow = -1;
         scrollList.ItemCallback = PopulateItem;
         // The type argument is not read; every contact except 9 and 10 is listed, sorted by Order.
         InitScrollView(0);

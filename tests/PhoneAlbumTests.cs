@@ -90,6 +90,9 @@ public class PhoneAlbumTests
         Assert.Contains("likeBtn [button]\n                  liked", shown);
         Assert.Contains("name \"Me\"\n                    Reply \"I'll be there\"", shown);
         Assert.Contains("name \"Su Qing replied\"\n                    Reply \"See you there!\"", shown);
+        // Lin Xia's feed and back reuse the row; its earlier replies go, not only hide.
+        Do(again, "click lastBtn|hold Mouse0|wait 0.1|release Mouse0|wait 1|click nextBtn|hold Mouse0|wait 0.1|release Mouse0|wait 1");
+        Assert.Equal(2, Get(again, "MonentItem(Clone)/par", "UnityEngine.Transform", "childCount"));
     }
 
     [Fact]

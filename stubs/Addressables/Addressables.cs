@@ -18,6 +18,11 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle<T>(Resources.Load(key as string, typeof(T)) is T t ? t : default(T));
         }
 
+        // Loads hold nothing beyond the Resources stand-in's own cache, so a release has nothing to free.
+        public static void Release<T>(AsyncOperationHandle<T> handle)
+        {
+        }
+
         public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key, LoadSceneMode mode, bool activateOnLoad, int priority)
         {
             Debug.Log("Addressables: scene " + key + " is not part of the stand-in; loading it does nothing");
