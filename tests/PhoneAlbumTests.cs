@@ -90,6 +90,9 @@ public class PhoneAlbumTests
         Assert.Contains("likeBtn [button]\n                  liked", shown);
         Assert.Contains("name \"Me\"\n                    Reply \"I'll be there\"", shown);
         Assert.Contains("name \"Su Qing replied\"\n                    Reply \"See you there!\"", shown);
+        // Lin Xia's feed and back reuse the row; its earlier replies go, not only hide.
+        Do(again, "click lastBtn|hold Mouse0|wait 0.1|release Mouse0|wait 1|click nextBtn|hold Mouse0|wait 0.1|release Mouse0|wait 1");
+        Assert.Equal(2, Get(again, "MonentItem(Clone)/par", "UnityEngine.Transform", "childCount"));
     }
 
     [Fact]
@@ -107,6 +110,9 @@ public class PhoneAlbumTests
         Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
         string video = Do(run, "click videoPanel/forwardBtn|click videoPanel/playBtn|wait 1|show");
         Assert.Contains("videoPanel\n          VideoMask\n          playIcon", video);
+        Do(run, "click videoPanel/playBtn|click videoPanel/closeVideoBtn|wait 1");
+        var player = run.Type("MediaPlayerManager").GetField("MainMediaPlayer").GetValue(run.Static("MediaPlayerManager", "Instance"));
+        Assert.False((bool)run.Type("RenderHeads.Media.AVProVideo.IMediaControl").GetMethod("IsPlaying").Invoke(player, null));
         string wall = Do(run, "click ArchivesCharacterPanel(Clone)/backBtn|click switchBtn|wait 1|click item2/playBtn|wait 1|show");
         Assert.Contains("unlockCountText \"3/3\"", wall);
         Assert.Contains("PhotoAlbumDetailPanel(Clone)\n        backBtn [button]\n        displayUGUI\n        videoPanel", wall);

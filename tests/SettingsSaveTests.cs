@@ -29,7 +29,9 @@ public class SettingsSaveTests
         using var run = new GameRun();
         string shown = Settings(run, "drag brightnessSlider 20 0", "click subtitleToggle1", "click displayModeToggle1", "show");
         Assert.Contains("text \"Keep these display settings?\"", shown);
-        run.Do("click confirmButton", "click displayModeToggle0", "click cancelButton", "click resolutionDropdown", "click Item 3: 1280x720", "click confirmButton");
+        // The cancel keeps the resolution in use, 1920x1080, the third.
+        Assert.Contains("resolutionDropdown [dropdown=2]", run.Do("click confirmButton", "click displayModeToggle0", "click cancelButton", "show"));
+        run.Do("click resolutionDropdown", "click Item 3: 1280x720", "click confirmButton");
         shown = run.Do("click languageDropdown", "click Item 0: 简体中文", "click backBtn", "wait 0.5", "show");
         Assert.Contains("Text \"故事线\"", shown);
         Assert.DoesNotContain("PopUpPanel", shown);
@@ -38,6 +40,15 @@ public class SettingsSaveTests
         Assert.Equal(0.64f, (float)Get(exposure, "value"), 3);
         var save = Save(run);
         Assert.Equal(new[] { 0.64, 1, 1, 1 }, new[] { (double)save["Brightness"], (int)save["DisplayMode"], (int)save["SubtitlesType"], (int)save["AppLanguage"] });
+    }
+
+    [Fact]
+    public void ResolutionListClosedByAPickReopensWithOneClick()
+    {
+        using var run = new GameRun();
+        // Each click on the dropdown is followed by the mouse release its close-on-click script reads.
+        string shown = Settings(run, "click resolutionDropdown", "key Mouse0", "click Item 3: 1280x720", "click confirmButton", "click resolutionDropdown", "key Mouse0", "show");
+        Assert.Contains("Dropdown List", shown);
     }
 
     [Fact]
