@@ -357,6 +357,7 @@ public class PhotoAlbumDetailPanel : BaseUIForms
     /// </summary>
     private void OnCloseVideoClick()
     {
+        MediaPlayerManager.Instance.PauseVideo();
         videoPanel.SetActive(false);
         AudioManager.Instance.PlayBGM();
     }

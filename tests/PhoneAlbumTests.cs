@@ -118,6 +118,9 @@ public class PhoneAlbumTests
         Assert.Contains("PhotoAlbumDetailPanel(Clone)\n        backBtn [button]\n        displayUGUI\n        videoPanel", wall);
         Do(run, "hover ProgressSlider|hold Mouse0|wait 0.1|release Mouse0|wait 0.1");
         Assert.InRange((float)Get(run, "videoPanel/progressSlider", "UnityEngine.UI.Slider", "value"), 0.45f, 0.6f);
+        Do(run, "click videoPanel/closeVideoBtn|wait 1");
+        player = run.Type("MediaPlayerManager").GetField("MainMediaPlayer").GetValue(run.Static("MediaPlayerManager", "Instance"));
+        Assert.False((bool)run.Type("RenderHeads.Media.AVProVideo.IMediaControl").GetMethod("IsPlaying").Invoke(player, null));
     }
 
     [Fact]
