@@ -445,11 +445,11 @@ public class EliminateGamePanel : SUIFW.BaseUIForms, IBeginDragHandler, IDragHan
         curClickGrid.transform.DOMove(SelectedGrid.transform.position, swapTime);
         SelectedGrid.transform.DOMove(curPos, swapTime);
         // isCheck false is the swap-back after a move that made no match. It just undoes the move
-        // and releases the lock without checking again.
+        // and releases the lock once the tiles are back, without checking again.
         if (!isCheck)
         {
             SelectedGrid = null;
-            isSwapping = false;
+            CTimeTickMgr.Inst.PushTicker(swapTime, pArg => isSwapping = false, CTimeTickMgr.EMLoopType.Once, false);
             return;
         }
         // Matches are checked only after the swap tween has had swapTime to finish. If there is no
@@ -895,43 +895,35 @@ public class EliminateGamePanel : SUIFW.BaseUIForms, IBeginDragHandler, IDragHan
         AudioManager.Instance.PlaySFX(MonoSingleton<GlobalManager>.Instance.resourceManager.LoadAudioClip(string.Format(GameConst.MiniGameAudio_ResPath, "Eliminate", "Sound_Game_Match3_Bomb")));
         var gridAxis = tile.Axis;
         isBooming = true;
-        // The 3×3 tiles are gathered now. Cells outside the grid come back as null, which HideGrid
-        // and DestroyTile ignore.
-        var tile1 = GetTile(gridAxis.x - 1, gridAxis.y - 1);
-        var tile2 = GetTile(gridAxis.x - 1, gridAxis.y);
-        var tile3 = GetTile(gridAxis.x - 1, gridAxis.y + 1);
-        var tile4 = GetTile(gridAxis.x + 1, gridAxis.y - 1);
-        var tile5 = GetTile(gridAxis.x + 1, gridAxis.y);
-        var tile6 = GetTile(gridAxis.x + 1, gridAxis.y + 1);
-        var tile7 = GetTile(gridAxis.x, gridAxis.y - 1);
-        var tile8 = GetTile(gridAxis.x, gridAxis.y);
-        var tile9 = GetTile(gridAxis.x, gridAxis.y + 1);
+        // The 3×3 cells are read when the explosion lands, so the bomb itself and tiles another
+        // effect has already destroyed are not hit again. Cells outside the grid come back as null,
+        // which HideGrid and DestroyTile ignore.
         // Tiles are hidden 0.2 s before the explosion ends, then destroyed when it ends, and the
         // 900 points are added at that moment.
         CTimeTickMgr.Inst.PushTicker(boomAniTime - 0.2f, pArg =>
         {
-            HideGrid(tile1);
-            HideGrid(tile2);
-            HideGrid(tile3);
-            HideGrid(tile4);
-            HideGrid(tile5);
-            HideGrid(tile6);
-            HideGrid(tile7);
-            HideGrid(tile8);
-            HideGrid(tile9);
+            HideGrid(GetTile(gridAxis.x - 1, gridAxis.y - 1));
+            HideGrid(GetTile(gridAxis.x - 1, gridAxis.y));
+            HideGrid(GetTile(gridAxis.x - 1, gridAxis.y + 1));
+            HideGrid(GetTile(gridAxis.x + 1, gridAxis.y - 1));
+            HideGrid(GetTile(gridAxis.x + 1, gridAxis.y));
+            HideGrid(GetTile(gridAxis.x + 1, gridAxis.y + 1));
+            HideGrid(GetTile(gridAxis.x, gridAxis.y - 1));
+            HideGrid(GetTile(gridAxis.x, gridAxis.y));
+            HideGrid(GetTile(gridAxis.x, gridAxis.y + 1));
         }, CTimeTickMgr.EMLoopType.Once, false);
         CTimeTickMgr.Inst.PushTicker(boomAniTime, pArg =>
         {
             isBooming = false;
-            DestroyTile(tile1);
-            DestroyTile(tile2);
-            DestroyTile(tile3);
-            DestroyTile(tile4);
-            DestroyTile(tile5);
-            DestroyTile(tile6);
-            DestroyTile(tile7);
-            DestroyTile(tile8);
-            DestroyTile(tile9);
+            DestroyTile(GetTile(gridAxis.x - 1, gridAxis.y - 1));
+            DestroyTile(GetTile(gridAxis.x - 1, gridAxis.y));
+            DestroyTile(GetTile(gridAxis.x - 1, gridAxis.y + 1));
+            DestroyTile(GetTile(gridAxis.x + 1, gridAxis.y - 1));
+            DestroyTile(GetTile(gridAxis.x + 1, gridAxis.y));
+            DestroyTile(GetTile(gridAxis.x + 1, gridAxis.y + 1));
+            DestroyTile(GetTile(gridAxis.x, gridAxis.y - 1));
+            DestroyTile(GetTile(gridAxis.x, gridAxis.y));
+            DestroyTile(GetTile(gridAxis.x, gridAxis.y + 1));
             score += 900;
         }, CTimeTickMgr.EMLoopType.Once, false);
     }
