@@ -23,6 +23,12 @@ public class CTimeTickMgr : MonoSingleton<CTimeTickMgr>
         tickers.Add(new KeyValuePair<float, Action<object>>(Time.time + delay, callback));
     }
 
+    /// <summary>Drops a pushed callback that has not been called yet.</summary>
+    public void RemoveTicker(Action<object> callback)
+    {
+        tickers.RemoveAll(t => t.Value == callback);
+    }
+
     private void Update()
     {
         // Removed before the call, so a callback that throws or pushes new tickers is safe.

@@ -25,6 +25,7 @@ public class GoldGameManager : SerializedMonoBehaviour
     private ILSimplePoolMgr<FallObjectItem> fallObjectPool = new ILSimplePoolMgr<FallObjectItem>();
     private int totalWeight;
     public List<int> weightList = new List<int>();
+    private readonly List<Action<object>> spawnTickers = new List<Action<object>>();
     private void Start()
     {
         for (int i = 0; i < fallObjectsDatas.Count; i++)
@@ -49,14 +50,17 @@ public class GoldGameManager : SerializedMonoBehaviour
         foreach (var info in sortedArray)
         {
             // One-shot ticker per config row; the closure reads only info.Value, so each ticker
-            // keeps its own row's area and type. Rows due after the game has ended spawn nothing.
-            CTimeTickMgr.Inst.PushTicker(info.Value.Time,
-                (p) => { if (GlobalManager.Instance.miniGameManager.isPlaying) CreateFallObject(info.Value.AreaId, info.Value.Type); }, CTimeTickMgr.EMLoopType.Once);
+            // keeps its own row's area and type. GameOver drops the ones still pending.
+            Action<object> spawn = (p) => { CreateFallObject(info.Value.AreaId, info.Value.Type); };
+            spawnTickers.Add(spawn);
+            CTimeTickMgr.Inst.PushTicker(info.Value.Time, spawn, CTimeTickMgr.EMLoopType.Once);
         }
     }
 
     public void GameOver(params object[] kv)
     {
+        spawnTickers.ForEach(CTimeTickMgr.Inst.RemoveTicker);
+        spawnTickers.Clear();
         // Always recycles index 0 and loops on the live count, since each RecycleObj removes an
         // entry from the live list.
         while (fallObjectPool.GetLifeCount() > 0)
