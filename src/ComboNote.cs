@@ -136,10 +136,12 @@ public class ComboNote : MusicGameNote
     //如果已经超过判定区域了才结束的话，那么判定超时
     public override MusicGameMgr.JudgeResult End()
     {
-        var result = _mgr.JudgeTiming(endTime + (endOffset.x / noteSpeed));
+        // endOffset converts the gap between end and the tail judge point into time, as offset
+        // does for the head; every check below uses that corrected end time.
+        float judgeEndTime = endTime + (endOffset.x / noteSpeed);
+        var result = _mgr.JudgeTiming(judgeEndTime);
 
-        // Compares against raw endTime, not the offset-corrected time passed to JudgeTiming.
-        if (Mathf.Abs(_mgr.MusicTime - endTime) < _mgr.greatWindow)
+        if (Mathf.Abs(_mgr.MusicTime - judgeEndTime) < _mgr.greatWindow)
         {
             _mgr.SoundEffectPlayer.PlayComboDrumBeat();
             _mgr.isHandlingNote = false;
@@ -150,16 +152,16 @@ public class ComboNote : MusicGameNote
 
         // A release inside the body still counts as a roll hit and keeps inCombo, so each tap in
         // the span scores.
-        if (checkTime < _mgr.MusicTime && _mgr.MusicTime < endTime)
+        if (checkTime < _mgr.MusicTime && _mgr.MusicTime < judgeEndTime)
         {
             _mgr.SoundEffectPlayer.PlayComboDrumBeat();
             inCombo = true;
             _mgr.HandleResult(MusicGameMgr.JudgeResult.Nice, this);
-            return MusicGameMgr.JudgeResult.Perfect;
+            return MusicGameMgr.JudgeResult.Nice;
         }
 
         // Reached only before checkTime here, since times inside the body were handled above.
-        if (_mgr.MusicTime < endTime)
+        if (_mgr.MusicTime < judgeEndTime)
         {
             Debug.Log("too early");
             _mgr.isHandlingNote = false;

@@ -190,7 +190,6 @@ public class MusicGameMgr : MonoBehaviour
 
     public void Reset()
     {
-        spawnedNotes.Clear();
         musicTimer = 0f;
         point = 0;
         comboHits = 0;
@@ -205,13 +204,13 @@ public class MusicGameMgr : MonoBehaviour
         musicSource.Play();
         musicSource.Pause();
         
-        // Spawned notes were cleared above, so this loop never runs here; notes still on screen
-        // are recycled only through the factory pools on disable.
+        // Notes still on screen go back to their pools before the queue is emptied.
         while (spawnedNotes.Count > 0)
         {
             MusicGameNote note1 = spawnedNotes.Dequeue();
             DestroyNote(note1);
         }
+        spawnedNotes.Clear();
         
         bandChara.GetComponent<Animator>().speed = 0;
         if (scrollBar.isMagnificent)
@@ -255,9 +254,9 @@ public class MusicGameMgr : MonoBehaviour
             }
         }
         
-        // The clock freezes whenever the music is not playing, which keeps note timing tied to
-        // audible playback.
-        if(!musicSource.isPlaying) return;
+        // The clock freezes whenever the music is not playing before the song has run its length,
+        // which keeps note timing tied to audible playback; after the end it runs on to the offset.
+        if(!musicSource.isPlaying && musicTimer < musicLength) return;
         
 
         musicTimer += Time.deltaTime;

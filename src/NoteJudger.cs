@@ -29,7 +29,7 @@ public class NoteJudger : MonoBehaviour
             // Captured only when judgeImage is assigned, so without it originalScale stays zero.
             originalScale = transform.localScale;
         }
-        // Created once and reused by OnPress and OnRelease.
+        // Replaced by OnPress and OnRelease, which kill it first.
         sequence = DOTween.Sequence();
 
         RotateTargetImage();
@@ -86,8 +86,10 @@ public class NoteJudger : MonoBehaviour
 
     public void OnPress()
     {
-        // Kill stops any scale tween still running so a new press starts from the current scale.
+        // Kill stops any scale tween still running so a new press starts from the current scale;
+        // a killed or finished sequence plays nothing more, so each press builds a new one.
         sequence.Kill(false);
+        sequence = DOTween.Sequence();
         sequence.Append(transform.DOScale(animTargetScale, 0.1f).SetEase(Ease.OutBack));
         sequence.Play();
 
@@ -98,7 +100,9 @@ public class NoteJudger : MonoBehaviour
     {
         Debug.Log("OnRelease");
         // Returns to scale 1, not originalScale, so a judger whose scene scale is not 1 ends at 1
-        // after the first release.
+        // after the first release. Like a press, it stops what still runs and starts anew.
+        sequence.Kill(false);
+        sequence = DOTween.Sequence();
         sequence.Append(transform.DOScale(1, 0.1f).SetEase(Ease.OutBack));
     }
 
