@@ -275,6 +275,7 @@ public class RacingGamePanel : SUIFW.BaseUIForms
             {
                 barrierTypeCount = 0;
             }
+            lastBarrierId = Id;
             ItemInfo info = new ItemInfo();
             info.Id = Id;
             info.Distance = distance;

@@ -141,8 +141,8 @@ public class RacingGameTrigger : MonoBehaviour
             case 2:
                 return "RacingGame/Nitrogen.png";
             case 3:
-                // Six decoration sprites to pick from.
-                int n = SUIFW.UnityHelper.GetRandom(0, 6);
+                // Six decoration sprites to pick from, 0 to 5 (both bounds are included).
+                int n = SUIFW.UnityHelper.GetRandom(0, 5);
                 return $"RacingGame/Tex_RacingGame_Decoration_{n}.png";
             default:
                 return null;

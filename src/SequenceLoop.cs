@@ -91,9 +91,9 @@ public class SequenceLoop : MonoBehaviour
         if (frames.Count == 0)
             return;
 
-        // One-shot mode halts when the index reaches the last frame; without autoPlay the object
-        // stays active on the current sprite.
-        if (!isLoop && curIndex == frames.Count-1)
+        // One-shot mode halts once the last frame has been drawn; without autoPlay the object
+        // stays active on the last sprite.
+        if (!isLoop && curIndex == frames.Count)
         {
             if (autoPlay)
             {
@@ -123,7 +123,7 @@ public class SequenceLoop : MonoBehaviour
             timer = 0;
             uiImage.sprite = frames[curIndex];
             curIndex++;
-            if (curIndex >= frames.Count)
+            if (isLoop && curIndex >= frames.Count)
             {
                 curIndex = 0;   
             }
