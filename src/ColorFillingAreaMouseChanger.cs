@@ -178,8 +178,8 @@ public class ColorFillingAreaMouseChanger : MonoBehaviour, IPointerEnterHandler,
     }
     public void CalculateColorPercentage(Color targetColor, out float maskPercentage, out float ngPercentage, out float blackPercentageInMask, float tolerance = 0.01f)
     {
-        // 使用correctRenderTexture作为源图像
-        RenderTexture correctRenderTexture = useRenderTextureA ? renderTextureB : renderTextureA;
+        // 使用correctRenderTexture作为源图像: the buffer written last, which the next blit reads from
+        RenderTexture correctRenderTexture = useRenderTextureA ? renderTextureA : renderTextureB;
 
         // 创建一个临时Texture2D来存储renderTexture的内容
         RenderTexture currentRenderTexture = RenderTexture.active;

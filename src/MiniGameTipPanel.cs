@@ -60,8 +60,8 @@ public class MiniGameTipPanel : BaseUIForms
     public override void OnUpdate()
     {
         base.OnUpdate();
-        // GetKey fires every frame while Escape is held, so the close can run more than once.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown fires once per press, so holding Escape closes the panel only once.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             OnCloseTipPanel();
         }

@@ -21,7 +21,7 @@ public static class TeamTools
 		}
 		teamColor = new Dictionary<TeamEnum, Color>();
 		teamColor.Add(TeamEnum.Team0, Color.blue);
-		teamColor.Add(TeamEnum.Team1, Color.red);
+		teamColor.Add(TeamEnum.Team1, Color.yellow);
 		teamColor.Add(TeamEnum.Team2, Color.cyan);
 		teamColor.Add(TeamEnum.Team3, Color.black);
 		teamColor.Add(TeamEnum.Team4, Color.gray);
