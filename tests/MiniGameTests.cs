@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -21,6 +23,25 @@ public class MiniGameTests
         run.Do(command, "wait 2");
         return (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"];
     }
+
+    const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    // A field or property of an object, by a dotted path such as "transform.localScale.x".
+    static object Get(object o, string path)
+    {
+        foreach (string m in path.Split('.'))
+        {
+            var t = o.GetType();
+            while (t.GetField(m, Members) == null && t.GetProperty(m, Members) == null) t = t.BaseType;
+            o = t.GetField(m, Members) is FieldInfo f ? f.GetValue(o) : t.GetProperty(m, Members).GetValue(o);
+        }
+        return o;
+    }
+
+    static float F(object o, string path) => Convert.ToSingle(Get(o, path));
+
+    static object Find(GameRun run, string type) => run.Type("UnityEngine.Object").GetMethod("FindObjectOfType", Type.EmptyTypes)
+        .MakeGenericMethod(run.Type(type)).Invoke(null, null);
 
     static bool BgmPlaying(GameRun run)
     {
@@ -91,6 +112,15 @@ public class MiniGameTests
     }
 
     [Fact]
+    public void GoldCatchingEnteredAgainDropsOnlyTheNewRoundsItems()
+    {
+        using var run = At(400401);
+        int first = Regex.Matches(run.Do("wait 5", "show"), "FallObjectItem").Count;
+        run.Do("click backBtn", "click yesBtn", "wait 1", "click 400401/btn", "wait 12", "click MiniGameTipPanel(Clone)/closeBtn");
+        Assert.Equal(first, Regex.Matches(run.Do("wait 5", "show"), "FallObjectItem").Count);
+    }
+
+    [Fact]
     public void Match3ClearsASwapThatMatchesAndTheTimerEndsIt()
     {
         using var run = At(400301);
@@ -110,6 +140,26 @@ public class MiniGameTests
         Assert.Contains("EliminateGameOverPanel", run.Do("wait 60", "show"));
         Assert.False(BgmPlaying(run));
         Assert.Equal(score >= 2000 ? 400902 : 400901, Next(run, "click EliminateGameOverPanel(Clone)/btn"));
+    }
+
+    [Fact]
+    public void Match3IgnoresClicksWhileATileSwapGoesBack()
+    {
+        using var run = At(400301);
+        run.Do("wait 4");
+        object panel = Find(run, "EliminateGamePanel");
+        float x0 = F(panel, "gridStartTrans.position.x"), y0 = F(panel, "gridStartTrans.position.y");
+        // (0, 0) and (1, 0) make no match; as they go back, a click on the tile nearing (1, 0) and one on (2, 0) swap nothing.
+        string shown = run.Do($"mouse {x0} {y0}", "key Mouse0", $"mouse {x0 + 100} {y0}", "key Mouse0", "wait 0.32",
+            "key Mouse0", $"mouse {x0 + 200} {y0}", "key Mouse0", "wait 1", "show");
+        Assert.Contains("\"Score: 0\"", shown);
+        var grid = (Array)Get(panel, "grid");
+        for (int i = 0; i < grid.Length; i++)
+        {
+            object tile = grid.GetValue(i / 6, i % 6);
+            Assert.Equal(x0 + i / 6 * 100, F(tile, "transform.position.x"), 1);
+            Assert.Equal(y0 + i % 6 * 100, F(tile, "transform.position.y"), 1);
+        }
     }
 
     // Chart (MusicGameCfg): taps at 0.6 and 1.0 s, a hold 1.3-1.7, a drum roll 1.9-2.3, a tap at 2.8; the song lasts 3 s.
@@ -138,6 +188,49 @@ public class MiniGameTests
     }
 
     [Fact]
+    public void RhythmGameJudgerShrinksOnPressAndGrowsBackOnRelease()
+    {
+        using var run = At(200102, "MusicGameTipPanel(Clone)/closeBtn");
+        object judger = Find(run, "NoteJudger");
+        run.Do("hold Space", "wait 0.2");
+        Assert.True(F(judger, "transform.localScale.x") < 0.9f);
+        run.Do("release Space", "wait 0.2");
+        Assert.Equal(1f, F(judger, "transform.localScale.x"), 2);
+    }
+
+    [Fact]
+    public void RhythmGameResetSendsNotesOnScreenBackToTheirPools()
+    {
+        using var run = At(200102, "MusicGameTipPanel(Clone)/closeBtn");
+        object mgr = Find(run, "MusicGameMgr");
+        Assert.Contains("TapNote(Clone)", run.Do("wait 0.5", "show"));
+        mgr.GetType().GetMethod("Reset").Invoke(mgr, null);
+        Assert.DoesNotContain("TapNote(Clone)", run.Do("show"));
+    }
+
+    [Fact]
+    public void RhythmGameEndsAfterTheSongAndAPositiveEndOffset()
+    {
+        using var run = At(200102, "MusicGameTipPanel(Clone)/closeBtn");
+        object mgr = Find(run, "MusicGameMgr");
+        mgr.GetType().GetField("musicEndOffset", Members).SetValue(mgr, 0.5f);
+        Assert.DoesNotContain("finishPanel", run.Do("wait 3.3", "show"));
+        Assert.Contains("finishPanel", run.Do("wait 0.4", "show"));
+    }
+
+    [Fact]
+    public void RhythmGameJudgesADrumRollReleaseAtItsOffsetEnd()
+    {
+        using var run = At(200102, "MusicGameTipPanel(Clone)/closeBtn");
+        run.Do(Taps);
+        run.Do("wait 0.18", "hold Space");
+        // The tail judge point lies 120 units (0.2 s at speed 600) before the end: a release at 2.1 s closes the roll on time.
+        object note = Find(run, "ComboNote");
+        note.GetType().GetField("endOffset").SetValue(note, Activator.CreateInstance(run.Type("UnityEngine.Vector2"), -120f, 0f));
+        Assert.Contains("\"<sprite=5><sprite=0><sprite=0>\"", run.Do("wait 0.2", "release Space", "show"));
+    }
+
+    [Fact]
     public void RacingTimesOutWhenTheRivalArrivesFirst()
     {
         using var run = At(300301);
@@ -155,11 +248,28 @@ public class MiniGameTests
     }
 
     [Fact]
+    public void RacingSequencePlayedOnceStopsOnItsLastFrame()
+    {
+        using var run = At(300301);
+        object loop = Find(run, "SequenceLoop");
+        loop.GetType().GetMethod("RefreshSprites").Invoke(loop, new object[] { "RacingGame/Sequence/Tires.png", 3, false });
+        run.Do("wait 1");
+        Assert.Same(((System.Collections.IList)Get(loop, "frames"))[2], Get(loop, "uiImage.sprite"));
+    }
+
+    [Fact]
     public void RacingInTheLeftLaneCollectsBoostsAndWins()
     {
         using var run = At(300301);
         Assert.Contains("accelerateEffect", run.Do("wait 3.5", "key A", "wait 6", "show"));
-        Assert.Contains("Great job!", run.Do("wait 74", "show"));
+        // Barrier types alternate after three of a kind; the right lane is clear past the left lane's first barrier.
+        Assert.Contains("Great job!", run.Do("wait 29.5", "key D", "key D", "wait 45", "show"));
         Assert.Equal(300902, Next(run));
+    }
+
+    [Fact]
+    public void TheYellowTeamIsYellow()
+    {
+        Assert.Equal(UnityEngine.Color.yellow, TeamTools.GetColorByTeamEnum(TeamEnum.Team1));
     }
 }
