@@ -248,6 +248,20 @@ public class MiniGameTests
     }
 
     [Fact]
+    public void RacingDecorationsUseTheSixDecorationSprites()
+    {
+        using var run = At(300301);
+        run.Do("wait 4");
+        string names = "";
+        foreach (object item in (System.Collections.IEnumerable)Get(Find(run, "RacingGamePanel"), "triggerPool.listActive"))
+        {
+            names += Get(item, "id") is 3 ? Get(item, "img.sprite.name") + " " : "";
+        }
+        Assert.Contains("Tex_RacingGame_Decoration_", names);
+        Assert.DoesNotContain("Tex_RacingGame_Decoration_6", names);
+    }
+
+    [Fact]
     public void RacingSequencePlayedOnceStopsOnItsLastFrame()
     {
         using var run = At(300301);
