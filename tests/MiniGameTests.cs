@@ -162,6 +162,26 @@ public class MiniGameTests
         }
     }
 
+    [Fact]
+    public void Match3BombBlastDestroysOnlyTheTilesLeftAroundIt()
+    {
+        using var run = At(400301);
+        run.Do("wait 4");
+        object panel = Find(run, "EliminateGamePanel");
+        float x0 = F(panel, "gridStartTrans.position.x"), y0 = F(panel, "gridStartTrans.position.y");
+        // A board with no match: colour (x + 2y) mod 4, but (1, 0) is a red bomb; moving red (2, 1) down makes red, red bomb, red.
+        var grid = (Array)Get(panel, "grid");
+        string[] colours = { "red", "yellow", "blue", "green" };
+        for (int i = 0; i < grid.Length; i++)
+        {
+            object tile = grid.GetValue(i / 6, i % 6), axis = Activator.CreateInstance(run.Type("UnityEngine.Vector2Int"), i / 6, i % 6);
+            tile.GetType().GetMethod("Init").Invoke(tile, new[] { i == 6 ? "red" : colours[(i / 6 + 2 * (i % 6)) % 4], axis, i == 6 ? 1 : 0 });
+        }
+        run.Do($"mouse {x0 + 200} {y0}", "key Mouse0", $"mouse {x0 + 200} {y0 + 100}", "key Mouse0");
+        // Three single-tile effects and the blast play for the match; the blast adds one for each of the three tiles left around it.
+        Assert.Equal(7, Regex.Matches(run.Do("wait 0.6", "show"), "SequenceEffectItem").Count);
+    }
+
     // Chart (MusicGameCfg): taps at 0.6 and 1.0 s, a hold 1.3-1.7, a drum roll 1.9-2.3, a tap at 2.8; the song lasts 3 s.
     static readonly string[] Taps = { "wait 0.57", "key Space", "wait 0.37", "key Space", "wait 0.25", "hold Space", "wait 0.38", "release Space" };
 
