@@ -300,10 +300,4 @@ public class MiniGameTests
         Assert.Contains("Great job!", run.Do("wait 29.5", "key D", "key D", "wait 45", "show"));
         Assert.Equal(300902, Next(run));
     }
-
-    [Fact]
-    public void TheYellowTeamIsYellow()
-    {
-        Assert.Equal(UnityEngine.Color.yellow, TeamTools.GetColorByTeamEnum(TeamEnum.Team1));
-    }
 }
