@@ -17,14 +17,17 @@ public class SoundButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays only the custom clip; soundType is never used here, so without a clip the button is
-	/// silent.
+	/// Plays the custom clip, or without one the sound of soundType.
 	/// </summary>
 	public void PlaySound()
 	{
 		if (customClip != null)
 		{
 			AudioManager.Instance.PlaySFX(customClip);
+		}
+		else
+		{
+			AudioManager.Instance.PlaySFX(MonoSingleton<GlobalManager>.Instance.resourceManager.LoadAudioClip(GetSoundNameByType(soundType)));
 		}
 	}
 
