@@ -3,29 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using Xunit;
+using static GameRun;
 
 public class BallGameTests
 {
-    const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
-    static object Get(object o, string path)
-    {
-        foreach (string m in path.Split('.'))
-        {
-            var t = o.GetType();
-            while (t.GetField(m, Members) == null && t.GetProperty(m, Members) == null) t = t.BaseType;
-            o = t.GetField(m, Members) is FieldInfo f ? f.GetValue(o) : t.GetProperty(m, Members).GetValue(o);
-        }
-        return o;
-    }
-
-    static float F(object o, string path) => Convert.ToSingle(Get(o, path));
-
-    static object Find(GameRun run, string type) => run.Type("UnityEngine.Object").GetMethod("FindObjectOfType", Type.EmptyTypes)
-        .MakeGenericMethod(run.Type(type)).Invoke(null, null);
-
     static string State(object mgr) => Get(mgr, "_currentState")?.GetType().Name;
 
     static void WaitFor(GameRun run, Func<bool> done)

@@ -78,6 +78,26 @@ public sealed class GameRun : IDisposable
         return (object)t.GetProperty(member, flags)?.GetValue(null) ?? t.GetField(member, flags).GetValue(null);
     }
 
+    public const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    /// <summary>A field or property of an object, by a dotted path such as "transform.localScale.x".</summary>
+    public static object Get(object o, string path)
+    {
+        foreach (string m in path.Split('.'))
+        {
+            var t = o.GetType();
+            while (t.GetField(m, Members) == null && t.GetProperty(m, Members) == null) t = t.BaseType;
+            o = t.GetField(m, Members) is FieldInfo f ? f.GetValue(o) : t.GetProperty(m, Members).GetValue(o);
+        }
+        return o;
+    }
+
+    public static float F(object o, string path) => Convert.ToSingle(Get(o, path));
+
+    /// <summary>The first active object of a game or engine type in this run.</summary>
+    public static object Find(GameRun run, string type) => run.Type("UnityEngine.Object").GetMethod("FindObjectOfType", System.Type.EmptyTypes)
+        .MakeGenericMethod(run.Type(type)).Invoke(null, null);
+
     string Call(Action action)
     {
         var old = Console.Out;

@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static GameRun;
 
 public class MiniGameTests
 {
@@ -23,25 +23,6 @@ public class MiniGameTests
         run.Do(command, "wait 2");
         return (int)JObject.Parse(File.ReadAllText(run.SaveDir + "/SaveFile.es3"))["MovieClipID"];
     }
-
-    const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
-    // A field or property of an object, by a dotted path such as "transform.localScale.x".
-    static object Get(object o, string path)
-    {
-        foreach (string m in path.Split('.'))
-        {
-            var t = o.GetType();
-            while (t.GetField(m, Members) == null && t.GetProperty(m, Members) == null) t = t.BaseType;
-            o = t.GetField(m, Members) is FieldInfo f ? f.GetValue(o) : t.GetProperty(m, Members).GetValue(o);
-        }
-        return o;
-    }
-
-    static float F(object o, string path) => Convert.ToSingle(Get(o, path));
-
-    static object Find(GameRun run, string type) => run.Type("UnityEngine.Object").GetMethod("FindObjectOfType", Type.EmptyTypes)
-        .MakeGenericMethod(run.Type(type)).Invoke(null, null);
 
     static bool BgmPlaying(GameRun run)
     {
